@@ -1,0 +1,7 @@
+namespace Dravitia.TextConverter.Rtf
+{
+    public class RtfBookmarkEndSegment : RtfSegment
+    {
+        public string Identifier { get; set; }
+    }
+}

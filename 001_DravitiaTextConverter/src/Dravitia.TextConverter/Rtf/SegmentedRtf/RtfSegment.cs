@@ -1,0 +1,7 @@
+namespace Dravitia.TextConverter.Rtf
+{
+    public abstract class RtfSegment
+    {
+
+    }
+}

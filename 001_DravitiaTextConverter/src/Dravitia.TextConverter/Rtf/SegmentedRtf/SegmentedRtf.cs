@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Dravitia.TextConverter.Rtf
+{
+    public class SegmentedRtf
+    {
+        public List<RtfSegment> Segments { get; } = new List<RtfSegment>();
+    }
+}

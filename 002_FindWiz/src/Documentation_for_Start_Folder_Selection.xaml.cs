@@ -1,0 +1,23 @@
+using Xamarin.Forms;
+
+namespace FindWiz
+{
+
+
+  [Xamarin.Forms.Xaml.XamlFilePathAttribute("Documentation_for_Start_Folder_Selection.xaml")]
+  public partial class Documentation_for_Start_Folder_Selection : ContentPage
+  {
+
+    public Documentation_for_Start_Folder_Selection()
+    {
+      InitializeComponent();
+      App.dont_back_out_of_this_page = true;
+    }
+    protected override void OnDisappearing()
+    {
+
+    }
+
+
+  }
+}

@@ -1,0 +1,107 @@
+using System;
+
+using GemBox.Document;
+using Xamarin.Essentials;
+
+using Acr.UserDialogs;
+
+using Rg.Plugins.Popup;
+
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Runtime;
+using Android.Content.Res;
+
+namespace FindWiz.Droid
+{
+    [Activity(Name = "findwiz.Mobile.Droid.MainActivity", Label = "FindWiz", Icon = "@drawable/xamarin_logo", Theme = "@style/MainTheme", MainLauncher = true, ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation, ScreenOrientation = ScreenOrientation.Portrait)]
+    public class MainActivity : Xamarin.Forms.Platform.Android.FormsAppCompatActivity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            ComponentInfo.SetLicense("YOUR-GEMBOX-DOCUMENT-LICENSE-KEY");
+
+            var context = Xamarin.Essentials.Platform.AppContext; Activity activity = Xamarin.Essentials.Platform.CurrentActivity;
+
+            var x = Xamarin.Forms.Platform.Android.FormsAppCompatActivity.TabLayoutResource = Resource.Layout.Tabbar;
+            x = Xamarin.Forms.Platform.Android.FormsAppCompatActivity.ToolbarResource = Resource.Layout.Toolbar;
+
+            base.OnCreate(savedInstanceState);
+
+            Xamarin.Essentials.Platform.Init(this, savedInstanceState);
+            Xamarin.Forms.Forms.Init(this, savedInstanceState);
+            UserDialogs.Init(this);
+            Popup.Init(this);
+            if ((int) Build.VERSION.SdkInt >= 26)
+            {
+                try
+                {
+                    if (!Android.OS.Environment.IsExternalStorageManager)
+                    {
+                        Intent setIntent = new Intent();
+                        setIntent.SetAction(Android.Provider.Settings.ActionManageAppAllFilesAccessPermission);
+                        this.StartActivityForResult(setIntent, 3);
+                    }
+                }
+                catch
+                {
+                    
+                }
+            }
+
+            // Permissions are checked
+
+            Android.Content.PM.Permission x3 = AndroidX.Core.Content.ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.ReadExternalStorage);
+            string x2 = x3.ToString(); // will be "Granted" when granted
+            if (x2 != "Granted")
+            {
+                App.App_Cannot_Run_Because_Read_Permission_Not_Granted = true;
+                
+                AndroidX.Core.App.ActivityCompat.RequestPermissions(this, new[] { Android.Manifest.Permission.ReadExternalStorage, Android.Manifest.Permission.WriteExternalStorage }, 1);
+
+                // Re-Check
+                x3 = AndroidX.Core.Content.ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.ReadExternalStorage);
+                x2 = x3.ToString();
+                if (x2 == "Granted")
+                {
+                    App.App_Cannot_Run_Because_Read_Permission_Not_Granted = false;                    
+                }
+            }
+            else { App.App_Cannot_Run_Because_Read_Permission_Not_Granted = false; }
+
+            Android.Content.PM.Permission y3 = AndroidX.Core.Content.ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.WriteExternalStorage);
+            string y2 = y3.ToString(); // will be "Granted" when granted
+            if (y2 != "Granted")
+            {
+                App.Write_Permission_Not_Granted = true;
+                AndroidX.Core.App.ActivityCompat.RequestPermissions(this, new[] { Android.Manifest.Permission.WriteExternalStorage }, 1);
+
+                // Re-Check
+                y3 = AndroidX.Core.Content.ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.WriteExternalStorage);
+                y2 = y3.ToString();
+                if (y2 == "Granted")
+                {
+                    App.Write_Permission_Not_Granted = false;
+                }
+            }
+            else { App.Write_Permission_Not_Granted = false; }
+
+            LoadApplication(new App());
+        }
+
+        // Request Permission Async Callback
+        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults)
+        {
+            Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+
+            base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+        }
+
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+        }
+    }
+}
