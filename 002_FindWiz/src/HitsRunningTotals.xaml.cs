@@ -2344,7 +2344,7 @@ namespace FindWiz
 
             conversion_was_unsuccessful = false;
 
-            switch (file_extension)
+            switch (file_extension.ToLower())
             {
                 case "docx":
                     unformat_docx(filePath);
