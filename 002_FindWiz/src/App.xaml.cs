@@ -14,14 +14,13 @@ using Plugin.InAppBilling;
 
 namespace FindWiz
 {
-    public static class FormsUIConstants
+    public static partial class FormsUIConstants
     {
         public static double FlexLayout_fontsize = 15;
         public static double FlexLayout_Screen_Width = 1440;
         public static string FlexLayout_Screen_Width_Edges = ((FlexLayout_Screen_Width / 2) - 150).ToString();
 
         public static Color FlexLayout_Color = Color.White;
-        public static Color Documentation_Text_Color = Color.Blue;
 
         public static string Current_Drive_Start_Search_Locations = "";
     }
@@ -391,4 +390,43 @@ namespace FindWiz
         }
 
     }
+  public class Pick_Folders
+  {
+    public string Fname { get; set; }
+    public bool Has_Kids { get; set; }
+    public bool Has_Files { get; set; }
+  }
+  public class Bad_FILES
+  {
+    public string Fname { get; set; }
+  }
+  public class Hits_Sequence
+  {
+    public Int32 Row_Number { get; set; }
+    public Int32 Hit_Number { get; set; }
+    public Int32 Hit_Row_Start_Index { get; set; }
+    public Int32 Hit_Row_End_Index { get; set; }
+    public Int32 Hit_Row_Index { get; set; }
+    public Int32 Hit_File_Index { get; set; }
+    public Int32 Hit_Lenght { get; set; }
+    public Int32 Row_Cumulative_Text_Start { get; set; }
+
+    public bool This_Is_An_ADHOC_HIT { get; set; }
+
+  }
+  public class Folder_Levels
+  {
+    public Int32 level { get; set; }
+
+    public Int32 current_index { get; set; }
+
+    public bool folderORfile { get; set; }
+    public string Fname { get; set; }
+    public bool folderKids { get; set; }
+    public Int32 Exploded_children_qty { get; set; }
+    public Int32 Folder1stKid { get; set; }
+    public Int32 FolderNextSibling { get; set; }
+    public Int32 FolderParent { get; set; }
+
+  }
 }

@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 
 namespace FindWiz
 {
-    public class FormsUIConstants //used for color and font size constants
+    public partial class FormsUIConstants //used for color and font size constants
     {
 
         // "Spinner..." colors are used for all the edit and picker widgets on most pages
