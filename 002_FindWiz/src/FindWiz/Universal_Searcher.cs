@@ -18,24 +18,24 @@ namespace FindWiz
 				if (App.scan_a_file_term_to_use == 2)
 				{
 					if (App.t2_Used == false) { return false; }
-					loc2 = find_a_term(text, App.Search_Term2_Normalized, App.t2_is_a_phrase, start);
+					loc2 = find_a_term(text, App.Search_Term2_Normalized, App.t2_is_a_phrase, App.t2_HEX_SUBS, start);
 					len2 = found_lenght;
 				}
 				else
 				{
-					loc1 = find_a_term(text, App.Search_Term1_Normalized, App.t1_is_a_phrase, start);
+					loc1 = find_a_term(text, App.Search_Term1_Normalized, App.t1_is_a_phrase, App.t1_HEX_SUBS, start);
 					len1 = found_lenght;
 				}
 			}
 			else
 			{
 				// A negative term excludes the whole text, wherever it is.
-				loc1 = find_a_term(text, App.Search_Term1_Normalized, App.t1_is_a_phrase, App.t1_is_neg ? 0 : start);
+				loc1 = find_a_term(text, App.Search_Term1_Normalized, App.t1_is_a_phrase, App.t1_HEX_SUBS, App.t1_is_neg ? 0 : start);
 				len1 = found_lenght;
 
 				if (App.t2_Used == true)
 				{
-					loc2 = find_a_term(text, App.Search_Term2_Normalized, App.t2_is_a_phrase, App.t2_is_neg ? 0 : start);
+					loc2 = find_a_term(text, App.Search_Term2_Normalized, App.t2_is_a_phrase, App.t2_HEX_SUBS, App.t2_is_neg ? 0 : start);
 					len2 = found_lenght;
 				}
 
@@ -85,15 +85,23 @@ namespace FindWiz
 
 		// Returns where the first hit of the term at or after start begins (-1 when there is none)
 		// and leaves its length in found_lenght.
-		int find_a_term(String text, String term, bool is_a_phrase, int start)
+		int find_a_term(String text, String term, bool is_a_phrase, bool hex_subs, int start)
 		{
 			bool ignore_blanks = is_a_phrase && App.Cbox16_Status;
 
 			found_lenght = 0;
 
-			if (term == "") { return -1; }
+			if (term == "" || start > text.Length) { return -1; }
 
 			if (!App.Cbox4_Status) { term = term.ToLower(); }
+
+			if (!hex_subs && !ignore_blanks)
+			{
+				// No wildcards: the term is plain text.
+				int loc = text.IndexOf(term, start, StringComparison.Ordinal);
+				if (loc >= 0) { found_lenght = term.Length; }
+				return loc;
+			}
 
 			if (ignore_blanks) { term = term.Replace(" ", ""); }
 
