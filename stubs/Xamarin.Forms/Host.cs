@@ -128,7 +128,7 @@ namespace Xamarin.Forms.Internals
 
         static void Walk(Element e, List<Element> all)
         {
-            if (e is VisualElement v && !v.IsVisible) return;
+            if (!(e is VisualElement v) || !v.IsVisible) return;
             all.Add(e);
             foreach (var c in e.LogicalChildren) Walk(c, all);
         }
