@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Input;
 
 namespace Xamarin.Forms
 {
@@ -27,8 +26,6 @@ namespace Xamarin.Forms
         public TextAlignment HorizontalTextAlignment { get; set; }
         public TextAlignment VerticalTextAlignment { get; set; }
         public TextDecorations TextDecorations { get; set; }
-        public LineBreakMode LineBreakMode { get; set; } = LineBreakMode.WordWrap;
-        public int MaxLines { get; set; } = -1;
         public override IEnumerable<Element> LogicalChildren => formattedText == null ? Enumerable.Empty<Element>() : new[] { formattedText };
     }
 
@@ -60,8 +57,6 @@ namespace Xamarin.Forms
     public interface IButtonController
     {
         void SendClicked();
-        void SendPressed();
-        void SendReleased();
     }
 
     public class Button : View, IButtonController
@@ -70,53 +65,23 @@ namespace Xamarin.Forms
         public Color TextColor { get; set; } = Color.Default;
         public Color BorderColor { get; set; } = Color.Default;
         public double BorderWidth { get; set; } = -1;
-        public int CornerRadius { get; set; } = -1;
         public double FontSize { get; set; } = Device.GetNamedSize(NamedSize.Default, typeof(Button));
         public FontAttributes FontAttributes { get; set; }
         public string FontFamily { get; set; }
-        public Thickness Padding { get; set; }
         public ImageSource ImageSource { get; set; }
         [Obsolete("Image is obsolete as of 4.0.0. Please use ImageSource instead.")]
         public FileImageSource Image { get => ImageSource as FileImageSource; set => ImageSource = value; }
-        public ICommand Command { get; set; }
-        public object CommandParameter { get; set; }
-
         public event EventHandler Clicked;
-        public event EventHandler Pressed;
-        public event EventHandler Released;
 
-        // Runs the Clicked handlers (and Command) at once, as a tap does.
-        public void SendClicked()
-        {
-            if (Command?.CanExecute(CommandParameter) == true) Command.Execute(CommandParameter);
-            Clicked?.Invoke(this, EventArgs.Empty);
-        }
-        public void SendPressed() => Pressed?.Invoke(this, EventArgs.Empty);
-        public void SendReleased() => Released?.Invoke(this, EventArgs.Empty);
+        // Runs the Clicked handlers at once, as a tap does.
+        public void SendClicked() => Clicked?.Invoke(this, EventArgs.Empty);
     }
 
     public class ImageButton : View, IButtonController
     {
         public ImageSource Source { get; set; }
-        public Aspect Aspect { get; set; }
-        public Color BorderColor { get; set; } = Color.Default;
-        public double BorderWidth { get; set; } = -1;
-        public int CornerRadius { get; set; } = -1;
-        public Thickness Padding { get; set; }
-        public ICommand Command { get; set; }
-        public object CommandParameter { get; set; }
-
         public event EventHandler Clicked;
-        public event EventHandler Pressed;
-        public event EventHandler Released;
-
-        public void SendClicked()
-        {
-            if (Command?.CanExecute(CommandParameter) == true) Command.Execute(CommandParameter);
-            Clicked?.Invoke(this, EventArgs.Empty);
-        }
-        public void SendPressed() => Pressed?.Invoke(this, EventArgs.Empty);
-        public void SendReleased() => Released?.Invoke(this, EventArgs.Empty);
+        public void SendClicked() => Clicked?.Invoke(this, EventArgs.Empty);
     }
 
     public class Entry : View
@@ -136,8 +101,6 @@ namespace Xamarin.Forms
             }
         }
         public event EventHandler<TextChangedEventArgs> TextChanged;
-        public event EventHandler Completed;
-        public void SendCompleted() => Completed?.Invoke(this, EventArgs.Empty);
 
         public string Placeholder { get; set; }
         public Color PlaceholderColor { get; set; } = Color.Default;
@@ -149,8 +112,6 @@ namespace Xamarin.Forms
         public TextAlignment VerticalTextAlignment { get; set; }
         public int MaxLength { get; set; } = int.MaxValue;
         public Keyboard Keyboard { get; set; } = Keyboard.Default;
-        public bool IsPassword { get; set; }
-        public bool IsReadOnly { get; set; }
     }
 
     public class Picker : View
@@ -161,9 +122,7 @@ namespace Xamarin.Forms
 
         public string Title { get; set; }
         public Color TitleColor { get; set; } = Color.Default;
-        public Color TextColor { get; set; } = Color.Default;
         public double FontSize { get; set; } = Device.GetNamedSize(NamedSize.Default, typeof(Picker));
-        public FontAttributes FontAttributes { get; set; }
         public IList<string> Items { get; } = new List<string>();
         public event EventHandler SelectedIndexChanged;
 
@@ -205,12 +164,10 @@ namespace Xamarin.Forms
     public class Image : View
     {
         public ImageSource Source { get; set; }
-        public Aspect Aspect { get; set; }
     }
 
     public class BoxView : View
     {
         public Color Color { get; set; } = Color.Default;
-        public double CornerRadius { get; set; }
     }
 }

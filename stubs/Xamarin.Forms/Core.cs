@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using System.Windows.Input;
 
 namespace Xamarin.Forms
 {
@@ -44,7 +43,6 @@ namespace Xamarin.Forms
         object bindingContext;
 
         public event PropertyChangedEventHandler PropertyChanged;
-        public event EventHandler BindingContextChanged;
 
         public object GetValue(BindableProperty property) => values.TryGetValue(property, out var v) ? v : property.DefaultValue;
 
@@ -56,8 +54,6 @@ namespace Xamarin.Forms
             property.Changed?.Invoke(this, old, value);
             OnPropertyChanged(property.PropertyName);
         }
-
-        public void ClearValue(BindableProperty property) => values.Remove(property);
 
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null) =>
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
@@ -71,11 +67,8 @@ namespace Xamarin.Forms
                 bindingContext = value;
                 if (value is INotifyPropertyChanged source) source.PropertyChanged += SourceChanged;
                 foreach (var b in bindings) ApplyBinding(b.target, b.path);
-                OnBindingContextChanged();
             }
         }
-
-        protected virtual void OnBindingContextChanged() => BindingContextChanged?.Invoke(this, EventArgs.Empty);
 
         // {Binding path} from XAML: the target property follows BindingContext.path.
         internal void AddBinding(PropertyInfo target, string path)
@@ -110,7 +103,6 @@ namespace Xamarin.Forms
 
         public Element Parent { get; set; }
         public string StyleId { get; set; }
-        public string AutomationId { get; set; }
         public virtual IEnumerable<Element> LogicalChildren => Enumerable.Empty<Element>();
 
         protected Element()
@@ -152,12 +144,9 @@ namespace Xamarin.Forms
         public Color BackgroundColor { get => (Color)GetValue(BackgroundColorProperty); set => SetValue(BackgroundColorProperty, value); }
         public bool IsVisible { get; set; } = true;
         public bool IsEnabled { get; set; } = true;
-        public bool InputTransparent { get; set; }
-        public double Opacity { get; set; } = 1;
         public double WidthRequest { get; set; } = -1;
         public double HeightRequest { get; set; } = -1;
         public double MinimumWidthRequest { get; set; } = -1;
-        public double MinimumHeightRequest { get; set; } = -1;
         // No layout is done here, so sizes stay at XF's "not laid out yet" value.
         public double Width { get; protected set; } = -1;
         public double Height { get; protected set; } = -1;
@@ -177,7 +166,6 @@ namespace Xamarin.Forms
     public abstract class Layout : View
     {
         public Thickness Padding { get; set; }
-        public bool IsClippedToBounds { get; set; }
     }
 
     [ContentProperty("Children")]
@@ -218,17 +206,10 @@ namespace Xamarin.Forms
         View content;
         public View Content { get => content; set { if (content != null) content.Parent = null; content = value; if (value != null) value.Parent = this; } }
         public ScrollOrientation Orientation { get; set; }
-        public double ScrollX { get; private set; }
-        public double ScrollY { get; private set; }
-        // The element last scrolled to (no layout here, so no offsets for it).
-        public Element ScrolledTo { get; private set; }
         public override IEnumerable<Element> LogicalChildren => content == null ? Enumerable.Empty<Element>() : new[] { content };
 
-        public Task ScrollToAsync(double x, double y, bool animated)
-        {
-            ScrollX = x; ScrollY = y; ScrolledTo = null;
-            return Task.CompletedTask;
-        }
+        // Nothing is drawn here, so scrolling changes nothing that is shown.
+        public Task ScrollToAsync(double x, double y, bool animated) => Task.CompletedTask;
 
         // As in XF, a null element or one outside this ScrollView throws at once.
         public Task ScrollToAsync(Element element, ScrollToPosition position, bool animated)
@@ -237,7 +218,6 @@ namespace Xamarin.Forms
             var e = element;
             while (e != null && e != this) e = e.Parent;
             if (e == null) throw new ArgumentException("element does not belong to this ScrollView", nameof(element));
-            ScrolledTo = element;
             return Task.CompletedTask;
         }
     }
@@ -245,7 +225,6 @@ namespace Xamarin.Forms
     public interface IGridList<T> : IList<T> where T : View
     {
         void Add(View view, int left, int top);
-        void Add(View view, int left, int right, int top, int bottom);
     }
 
     public class RowDefinition { public GridLength Height { get; set; } = GridLength.Star; }
@@ -258,35 +237,21 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty RowProperty = BindableProperty.CreateAttached("Row", typeof(int), typeof(Grid), 0);
         public static readonly BindableProperty ColumnProperty = BindableProperty.CreateAttached("Column", typeof(int), typeof(Grid), 0);
-        public static readonly BindableProperty RowSpanProperty = BindableProperty.CreateAttached("RowSpan", typeof(int), typeof(Grid), 1);
-        public static readonly BindableProperty ColumnSpanProperty = BindableProperty.CreateAttached("ColumnSpan", typeof(int), typeof(Grid), 1);
 
         public static int GetRow(BindableObject b) => (int)b.GetValue(RowProperty);
         public static int GetColumn(BindableObject b) => (int)b.GetValue(ColumnProperty);
-        public static int GetRowSpan(BindableObject b) => (int)b.GetValue(RowSpanProperty);
-        public static int GetColumnSpan(BindableObject b) => (int)b.GetValue(ColumnSpanProperty);
         public static void SetRow(BindableObject b, int value) => b.SetValue(RowProperty, value);
         public static void SetColumn(BindableObject b, int value) => b.SetValue(ColumnProperty, value);
-        public static void SetRowSpan(BindableObject b, int value) => b.SetValue(RowSpanProperty, value);
-        public static void SetColumnSpan(BindableObject b, int value) => b.SetValue(ColumnSpanProperty, value);
 
         public RowDefinitionCollection RowDefinitions { get; set; } = new RowDefinitionCollection();
         public ColumnDefinitionCollection ColumnDefinitions { get; set; } = new ColumnDefinitionCollection();
-        public double RowSpacing { get; set; } = 6;
-        public double ColumnSpacing { get; set; } = 6;
         public new IGridList<View> Children => (IGridList<View>)base.Children;
         internal override ElementCollection<View> MakeChildren() => new GridChildren(this);
 
         sealed class GridChildren : ElementCollection<View>, IGridList<View>
         {
             public GridChildren(Element owner) : base(owner) { }
-            public void Add(View view, int left, int top) => Add(view, left, left + 1, top, top + 1);
-            public void Add(View view, int left, int right, int top, int bottom)
-            {
-                SetRow(view, top); SetColumn(view, left);
-                SetRowSpan(view, bottom - top); SetColumnSpan(view, right - left);
-                Add(view);
-            }
+            public void Add(View view, int left, int top) { SetRow(view, top); SetColumn(view, left); Add(view); }
         }
     }
 
@@ -302,7 +267,6 @@ namespace Xamarin.Forms
         public Style(Type targetType) { TargetType = targetType; }
         public Type TargetType { get; }
         public IList<Setter> Setters { get; } = new List<Setter>();
-        public bool ApplyToDerivedTypes { get; set; }
 
         internal void ApplyTo(BindableObject target)
         {
@@ -329,15 +293,11 @@ namespace Xamarin.Forms
     public sealed class TapGestureRecognizer : GestureRecognizer
     {
         public event EventHandler Tapped;
-        public int NumberOfTapsRequired { get; set; } = 1;
-        public ICommand Command { get; set; }
-        public object CommandParameter { get; set; }
 
         // Raised by the host when the user taps `sender`; one recognizer may serve many views.
         public void SendTapped(View sender)
         {
-            if (Command?.CanExecute(CommandParameter) == true) Command.Execute(CommandParameter);
-            Tapped?.Invoke(sender, new TappedEventArgs(CommandParameter));
+            Tapped?.Invoke(sender, new TappedEventArgs(null));
         }
     }
 }

@@ -49,8 +49,6 @@ namespace Xamarin.Forms
 
     public interface INavigation
     {
-        IReadOnlyList<Page> NavigationStack { get; }
-        IReadOnlyList<Page> ModalStack { get; }
         Task PushAsync(Page page);
         Task PushAsync(Page page, bool animated);
         Task<Page> PopAsync();
@@ -76,9 +74,6 @@ namespace Xamarin.Forms
             }
             return null;
         }
-
-        public IReadOnlyList<Page> NavigationStack => NavPage()?.Stack.ToList() ?? (owner is Page p ? new List<Page> { p } : new List<Page>());
-        public IReadOnlyList<Page> ModalStack => Application.Modal.ToList();
 
         public Task PushAsync(Page page) => PushAsync(page, true);
         public Task PushAsync(Page page, bool animated)
@@ -123,12 +118,6 @@ namespace Xamarin.Forms
         public ImageSource BackgroundImageSource { get; set; }
         [Obsolete("BackgroundImage is obsolete as of 4.0.0. Please use BackgroundImageSource instead.")]
         public string BackgroundImage { get => (BackgroundImageSource as FileImageSource)?.File; set => BackgroundImageSource = value; }
-        public ImageSource IconImageSource { get; set; }
-        public Thickness Padding { get; set; }
-        public bool IsBusy { get; set; }
-
-        public event EventHandler Appearing;
-        public event EventHandler Disappearing;
 
         protected virtual void OnAppearing() { }
         protected virtual void OnDisappearing() { }
@@ -141,7 +130,6 @@ namespace Xamarin.Forms
             if (appeared) return;
             appeared = true;
             OnAppearing();
-            Appearing?.Invoke(this, EventArgs.Empty);
             foreach (var p in ShownChildren) p.SendAppearing();
         }
 
@@ -151,7 +139,6 @@ namespace Xamarin.Forms
             appeared = false;
             foreach (var p in ShownChildren) p.SendDisappearing();
             OnDisappearing();
-            Disappearing?.Invoke(this, EventArgs.Empty);
         }
 
         internal bool HasAppeared => appeared;
@@ -206,7 +193,6 @@ namespace Xamarin.Forms
         public Color BarBackgroundColor { get; set; } = Color.Default;
         public Color BarTextColor { get; set; } = Color.Default;
         public Page CurrentPage => Stack.LastOrDefault();
-        public Page RootPage => Stack.FirstOrDefault();
         public override IEnumerable<Element> LogicalChildren => Stack;
         internal override IEnumerable<Page> ShownChildren => Stack.Count == 0 ? Enumerable.Empty<Page>() : new[] { CurrentPage };
 
@@ -244,7 +230,6 @@ namespace Xamarin.Forms
     public class MasterDetailPage : Page
     {
         Page master, detail;
-        bool isPresented;
 
         public Page Master { get => master; set { master = value; if (value != null) value.Parent = this; } }
         public Page Detail
@@ -258,9 +243,7 @@ namespace Xamarin.Forms
                 if (HasAppeared) value?.SendAppearing();
             }
         }
-        public bool IsPresented { get => isPresented; set { if (isPresented == value) return; isPresented = value; IsPresentedChanged?.Invoke(this, EventArgs.Empty); } }
-        public bool IsGestureEnabled { get; set; } = true;
-        public event EventHandler IsPresentedChanged;
+        public bool IsPresented { get; set; }
         public override IEnumerable<Element> LogicalChildren => new[] { master, detail }.Where(p => p != null);
         internal override IEnumerable<Page> ShownChildren => LogicalChildren.Cast<Page>();
 
@@ -274,16 +257,11 @@ namespace Xamarin.Forms
     public class MenuItem : Element
     {
         public string Text { get; set; }
-        public ImageSource IconImageSource { get; set; }
-        public System.Windows.Input.ICommand Command { get; set; }
-        public object CommandParameter { get; set; }
-        public bool IsEnabled { get; set; } = true;
         public event EventHandler Clicked;
 
         // The user taps the item.
         public void Activate()
         {
-            if (Command?.CanExecute(CommandParameter) == true) Command.Execute(CommandParameter);
             Clicked?.Invoke(this, EventArgs.Empty);
         }
     }

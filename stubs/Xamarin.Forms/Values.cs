@@ -19,7 +19,6 @@ namespace Xamarin.Forms
         static double Clamp(double v) => Math.Min(1, Math.Max(0, v));
 
         public static Color Default => default;
-        public bool IsDefault => !isSet;
 
         public double Luminosity => (Math.Max(R, Math.Max(G, B)) + Math.Min(R, Math.Min(G, B))) / 2;
         public double Saturation
@@ -41,10 +40,8 @@ namespace Xamarin.Forms
             }
         }
 
-        public static Color FromRgb(double r, double g, double b) => r > 1 || g > 1 || b > 1 ? new Color(r / 255, g / 255, b / 255) : new Color(r, g, b);
-        public static Color FromRgb(int r, int g, int b) => new Color(r / 255.0, g / 255.0, b / 255.0);
+        public static Color FromRgb(double r, double g, double b) => new Color(r, g, b);
         public static Color FromRgba(int r, int g, int b, int a) => new Color(r / 255.0, g / 255.0, b / 255.0, a / 255.0);
-        public static Color FromRgba(double r, double g, double b, double a) => new Color(r, g, b, a);
 
         // #RGB, #ARGB, #RRGGBB, #AARRGGBB, with or without '#'.
         public static Color FromHex(string hex)
@@ -65,7 +62,7 @@ namespace Xamarin.Forms
         public static bool operator !=(Color a, Color b) => !a.Equals(b);
         public override bool Equals(object o) => o is Color c && c.isSet == isSet && c.R == R && c.G == G && c.B == B && c.A == A;
         public override int GetHashCode() => HashCode.Combine(R, G, B, A);
-        public override string ToString() => IsDefault ? "Default" : ToHex();
+        public override string ToString() => !isSet ? "Default" : ToHex();
 
         public static implicit operator Color(System.Drawing.Color c) => FromRgba(c.R, c.G, c.B, c.A);
         public static implicit operator System.Drawing.Color(Color c) =>
@@ -146,11 +143,9 @@ namespace Xamarin.Forms
     public enum ScrollOrientation { Vertical, Horizontal, Both, Neither }
     public enum ScrollToPosition { MakeVisible, Start, Center, End }
     public enum ToolbarItemOrder { Default, Primary, Secondary }
-    public enum NamedSize { Default, Micro, Small, Medium, Large, Body, Header, Title, Subtitle, Caption }
+    public enum NamedSize { Default, Micro, Small, Medium, Large }
     public enum TargetIdiom { Unsupported, Phone, Tablet, Desktop, TV, Watch }
     public enum BindingMode { Default, TwoWay, OneWay, OneWayToSource, OneTime }
-    public enum Aspect { AspectFit, AspectFill, Fill }
-    public enum LineBreakMode { NoWrap, WordWrap, CharacterWrap, HeadTruncation, TailTruncation, MiddleTruncation }
 
     public class Keyboard
     {
@@ -159,11 +154,6 @@ namespace Xamarin.Forms
         public static Keyboard Default { get; } = new Keyboard("Default");
         public static Keyboard Text { get; } = new Keyboard("Text");
         public static Keyboard Numeric { get; } = new Keyboard("Numeric");
-        public static Keyboard Email { get; } = new Keyboard("Email");
-        public static Keyboard Telephone { get; } = new Keyboard("Telephone");
-        public static Keyboard Url { get; } = new Keyboard("Url");
-        public static Keyboard Chat { get; } = new Keyboard("Chat");
-        public static Keyboard Plain { get; } = new Keyboard("Plain");
         public override string ToString() => name;
     }
 
@@ -173,10 +163,6 @@ namespace Xamarin.Forms
         public Easing(Func<double, double> easingFunc) { f = easingFunc; }
         public double Ease(double v) => f(v);
         public static readonly Easing Linear = new Easing(x => x);
-        public static readonly Easing SinIn = new Easing(x => 1 - Math.Cos(x * Math.PI / 2));
-        public static readonly Easing SinOut = new Easing(x => Math.Sin(x * Math.PI / 2));
-        public static readonly Easing CubicIn = new Easing(x => x * x * x);
-        public static readonly Easing CubicOut = new Easing(x => Math.Pow(x - 1, 3) + 1);
         public static readonly Easing BounceOut = new Easing(x => x < 1 / 2.75 ? 7.5625 * x * x : x < 2 / 2.75 ? 7.5625 * (x -= 1.5 / 2.75) * x + .75 : x < 2.5 / 2.75 ? 7.5625 * (x -= 2.25 / 2.75) * x + .9375 : 7.5625 * (x -= 2.625 / 2.75) * x + .984375);
         public static readonly Easing BounceIn = new Easing(x => 1 - BounceOut.Ease(1 - x));
     }
@@ -206,34 +192,22 @@ namespace Xamarin.Forms
 
         // Android's sizes in XF (Default/Small 14, Micro 10, Medium 17, Large 22).
         public static double GetNamedSize(NamedSize size, Type targetElementType) =>
-            size switch { NamedSize.Micro => 10, NamedSize.Medium => 17, NamedSize.Large => 22, NamedSize.Title => 24, NamedSize.Header => 96, NamedSize.Subtitle => 16, NamedSize.Caption => 12, _ => 14 };
-        public static double GetNamedSize(NamedSize size, Element targetElement) => GetNamedSize(size, targetElement?.GetType());
-
-        public static void BeginInvokeOnMainThread(Action action)
-        {
-            if (Internals.UiLoop.Main != null) Internals.UiLoop.Main.Post(_ => action(), null);
-            else action();
-        }
+            size switch { NamedSize.Micro => 10, NamedSize.Medium => 17, NamedSize.Large => 22, _ => 14 };
     }
 
     public static class DependencyService
     {
-        static readonly Dictionary<Type, object> registered = new Dictionary<Type, object>();
-        public static void Register<TImpl>() where TImpl : class, new() { foreach (var i in typeof(TImpl).GetInterfaces()) registered[i] = new TImpl(); registered[typeof(TImpl)] = new TImpl(); }
-        public static T Get<T>() where T : class => registered.TryGetValue(typeof(T), out var o) ? (T)o : null;
+        // Nothing is registered anywhere in FindWiz, so as on the phone there is no implementation to get.
+        public static T Get<T>() where T : class => null;
     }
 
     public class Command : ICommand
     {
-        readonly Action<object> execute;
-        readonly Func<object, bool> canExecute;
-        public Command(Action execute) : this(_ => execute()) { }
-        public Command(Action<object> execute, Func<object, bool> canExecute = null) { this.execute = execute; this.canExecute = canExecute; }
-        public Command(Action execute, Func<bool> canExecute) : this(_ => execute(), _ => canExecute()) { }
-        public bool CanExecute(object parameter) => canExecute?.Invoke(parameter) ?? true;
-        public void Execute(object parameter) => execute(parameter);
-        public event EventHandler CanExecuteChanged;
-        public void ChangeCanExecute() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+        readonly Action execute;
+        public Command(Action execute) { this.execute = execute; }
+        public bool CanExecute(object parameter) => true;
+        public void Execute(object parameter) => execute();
+        public event EventHandler CanExecuteChanged { add { } remove { } }
     }
 
     public class TextChangedEventArgs : EventArgs
