@@ -50,7 +50,7 @@ IgnoreGroupStart
     : '{' '\\' ( '*' | 'fonttbl' | 'colortbl' | 'stylesheet' | 'info' | 'pict'
                | 'listtable' | 'listoverridetable' | 'revtbl' | 'rsidtbl' | 'fldinst' )
       -> pushMode(IGNORE), skip ;
-GroupStart     : '{' ;
+GroupStart     : [{] ;                                          // a set, so '{' stays the literal of IgnoreGroupNewStart
 GroupEnd       : '}' ;
 // equal-length matches go to the rule written first, so these win over ControlWord
 Tabstop        : ( '\\tab' | '\\cell' ) ' '? ;
