@@ -19,9 +19,11 @@ namespace Xamarin.Forms.Platform.Android
         public static int TabLayoutResource { get; set; }
         public static int ToolbarResource { get; set; }
 
+        // The app becomes the one shown and starts (its MainPage appears, then OnStart).
         protected void LoadApplication(Application application)
         {
-            // TODO: start the app through the XF stand-in
+            Application.Current = application;
+            application.SendStart();
         }
     }
 }

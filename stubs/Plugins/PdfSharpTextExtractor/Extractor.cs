@@ -20,7 +20,7 @@ namespace PdfSharpTextExtractor
 
         public static string PdfToText(string path)
         {
-            var document = PdfReader.Open(path, PdfDocumentOpenMode.ReadOnly);
+            var document = PdfReader.Open(path, PdfDocumentOpenMode.Import);
             var text = new StringBuilder();
             using (var extractor = new Extractor(document))
                 foreach (var page in document.Pages)
