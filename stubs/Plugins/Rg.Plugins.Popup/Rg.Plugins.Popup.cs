@@ -11,6 +11,16 @@ namespace Rg.Plugins.Popup
     public static class Popup
     {
         public static void Init(Android.Content.Context context) { }
+
+        // Host hook for the hardware back button: the top popup decides (OnBackButtonPressed), else it is closed.
+        // False when no popup is shown (then backPressedHandler runs: the pages get the key).
+        public static bool SendBackPressed(Action backPressedHandler = null)
+        {
+            var stack = Services.PopupNavigation.Instance.PopupStack;
+            if (stack.Count == 0) { backPressedHandler?.Invoke(); return false; }
+            if (!stack[^1].SendBackButtonPressed()) Services.PopupNavigation.Instance.PopAsync();
+            return true;
+        }
     }
 }
 
