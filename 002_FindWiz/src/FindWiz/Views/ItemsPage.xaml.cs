@@ -15,6 +15,7 @@ using Xamarin.Essentials;
 using System.Linq;
 using Rg.Plugins.Popup.Services;
 using Xam.Plugin.SimpleColorPicker;
+using TouchTracking;
 
 namespace FindWiz.Views
 {
