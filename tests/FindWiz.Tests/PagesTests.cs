@@ -75,6 +75,8 @@ namespace FindWiz.Tests
 
             main.IsPresented = true;
             Opens<AboutPage>("About");
+            Tap("xamarin_logo.png");   // the website image
+            Assert.Equal("https://www.app-maker.example/", Host.OpenedUris.Single().ToString());
             main.IsPresented = true;
             Opens<Documentation_for_EULA>("EULA");
             main.IsPresented = true;
