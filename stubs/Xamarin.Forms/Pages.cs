@@ -1,7 +1,6 @@
 // Stand-in for Xamarin.Forms (not served here): Application, pages, navigation stacks, alerts and prompts.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms.Internals;
@@ -15,7 +14,7 @@ namespace Xamarin.Forms
         static Application current;
         ResourceDictionary resources;
         Page mainPage;
-        bool started;
+        internal bool Started;
 
         public Application() { current = this; }
 
@@ -27,11 +26,11 @@ namespace Xamarin.Forms
             get => mainPage;
             set
             {
-                if (started) { foreach (var m in Modal) m.SendDisappearing(); mainPage?.SendDisappearing(); }
+                if (Started) { foreach (var m in Modal) m.SendDisappearing(); mainPage?.SendDisappearing(); }
                 Modal.Clear();
                 mainPage = value;
                 if (value != null) value.Parent = this;
-                if (started) value?.SendAppearing();
+                if (Started) value?.SendAppearing();
             }
         }
 
@@ -42,7 +41,7 @@ namespace Xamarin.Forms
         protected virtual void OnResume() { }
 
         // Host hooks (the platform stand-in calls these): the app is shown, sent to the background, brought back.
-        public void SendStart() { started = true; mainPage?.SendAppearing(); OnStart(); }
+        public void SendStart() { Started = true; mainPage?.SendAppearing(); OnStart(); }
         public void SendSleep() { OnSleep(); }
         public void SendResume() { OnResume(); }
     }
@@ -102,7 +101,7 @@ namespace Xamarin.Forms
             var page = Application.Modal[Application.Modal.Count - 1];
             Application.Modal.RemoveAt(Application.Modal.Count - 1);
             page.SendDisappearing();
-            Host.RootOnTop?.SendAppearing();
+            if (Application.Modal.Count > 0 || Application.Current?.Started == true) Host.RootOnTop?.SendAppearing();
             return Task.FromResult(page);
         }
     }
