@@ -63,7 +63,7 @@ static class Program
             case "ok" when dialog != null: dialog.Answer(true); return;
             case "cancel" when dialog != null: dialog.Answer(false); return;
             case "answer" when dialog != null: if (dialog.IsPrompt) dialog.Answer(arg); else dialog.Answer(arg == dialog.Accept); return;
-            case "back": Host.Back(); return;
+            case "back": if (!Rg.Plugins.Popup.Popup.SendBackPressed()) Host.Back(); return;
             case "menu":
                 if (Application.Current.MainPage is MasterDetailPage md) md.IsPresented = !md.IsPresented;
                 return;
