@@ -70,22 +70,22 @@ static class Program
             case "tap":
                 var item = page.ToolbarItems.FirstOrDefault(t => t.Text == arg || Host.NameOf(t) == arg);
                 if (item != null) { item.Activate(); return; }
-                switch (Find(page, arg))
+                switch (Find<View>(page, arg, v => v is Button || v is ImageButton || v.GestureRecognizers.Count > 0))
                 {
                     case Button b: b.SendClicked(); return;
                     case ImageButton ib: ib.SendClicked(); return;
                     case View v when v.GestureRecognizers.Count > 0: Host.Tap(v); return;
                 }
                 break;
-            case "type" when Find(page, arg.Split(' ')[0]) is Entry entry:
+            case "type" when Find<Entry>(page, arg.Split(' ')[0]) is Entry entry:
                 entry.Text = arg.Contains(' ') ? arg.Substring(arg.IndexOf(' ') + 1) : "";
                 return;
-            case "pick" when Find(page, arg.Split(' ')[0]) is Picker picker:
+            case "pick" when Find<Picker>(page, arg.Split(' ')[0]) is Picker picker:
                 var choice = arg.Contains(' ') ? arg.Substring(arg.IndexOf(' ') + 1) : "";
                 var items = picker.ItemsSource?.Cast<object>().Select(o => o?.ToString()).ToList() ?? picker.Items.ToList();
                 picker.SelectedIndex = items.IndexOf(choice) >= 0 ? items.IndexOf(choice) : int.TryParse(choice, out var i) ? i : -1;
                 return;
-            case "touch" when Find(page, arg.Split(' ')[0]) is SKCanvasView canvas:
+            case "touch" when Find<SKCanvasView>(page, arg.Split(' ')[0]) is SKCanvasView canvas:
                 var xy = arg.Substring(arg.IndexOf(' ') + 1).Split(',');
                 canvas.SendTouch(new SKPoint(float.Parse(xy[0]), float.Parse(xy[1])));
                 return;
@@ -94,9 +94,9 @@ static class Program
     }
 
     // A visible view by its x:Name, else by the text or image it shows.
-    static View Find(Page page, string what)
+    static T Find<T>(Page page, string what, Func<T, bool> can = null) where T : View
     {
-        var views = Host.VisibleViews(page).OfType<View>().ToList();
+        var views = Host.VisibleViews(page).OfType<T>().Where(v => can == null || can(v)).ToList();
         return views.FirstOrDefault(v => Host.NameOf(v) == what) ?? views.FirstOrDefault(v => Describe(v) is string d && d.Contains(what));
     }
 
