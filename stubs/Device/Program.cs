@@ -117,11 +117,19 @@ static class Program
         TextToSpeech.Spoken.Clear(); Host.OpenedUris.Clear(); Launcher.Opened.Clear();
     }
 
+    // Highlighted spans (a background other than the label's usual one) in [brackets].
+    static string Spans(FormattedString text)
+    {
+        if (text == null) return null;
+        var usual = text.Spans.GroupBy(s => s.BackgroundColor).OrderByDescending(g => g.Count()).FirstOrDefault()?.Key;
+        return string.Concat(text.Spans.Select(s => s.BackgroundColor.Equals(usual) ? s.Text : "[" + s.Text + "]"));
+    }
+
     static string Named(Element e, string text) => Host.NameOf(e) is string n ? n + ": " + text : text;
 
     static string Describe(Element v) => v switch
     {
-        Label l => "\"" + (l.Text ?? l.FormattedText?.ToString()) + "\"" + (l.GestureRecognizers.Count > 0 ? " (tap)" : ""),
+        Label l => "\"" + (l.Text ?? Spans(l.FormattedText)) + "\"" + (l.GestureRecognizers.Count > 0 ? " (tap)" : ""),
         Entry e => "[entry] " + (e.Text is { Length: > 0 } t ? "\"" + t + "\"" : "(" + e.Placeholder + ")"),
         Button b => "[button] " + b.Text + (b.ImageSource is FileImageSource f ? " <" + f.File + ">" : ""),
         ImageButton ib => "[image button] <" + (ib.Source as FileImageSource)?.File + ">",
