@@ -15,6 +15,7 @@ namespace FindWiz.Tests
 {
     // A search over files of every format the plug-ins read, run as on the phone: the app started by its activity,
     // start folder and file types saved, the term typed, "Start the Search!" tapped, the hits list read when done.
+    [Collection("App")]
     public class ExtractionTests
     {
         const string Term = "quokka";
@@ -22,31 +23,23 @@ namespace FindWiz.Tests
         [Fact]
         public void Search_finds_text_in_xls_pdf_docx_and_pptx_and_skips_doc()
         {
-            var folder = Path.Combine("/storage/emulated/0", "extraction-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
+            var folder = Phone.Folder("extraction");
             WriteXls(Path.Combine(folder, "sheet.xls"));
             WritePdf(Path.Combine(folder, "paper.pdf"));
             WriteDocx(Path.Combine(folder, "letter.docx"));
             WritePptx(Path.Combine(folder, "slides.pptx"));
             File.WriteAllText(Path.Combine(folder, "old.doc"), "an old " + Term + " document");
 
-            Environment.SetEnvironmentVariable("FINDWIZ_APP_DATA", Directory.CreateTempSubdirectory().FullName);
+            var phone = new Phone();
             Xamarin.Essentials.Preferences.Set("First_Run_Of_This_Program", false);
             Xamarin.Essentials.Preferences.Set("Start_Search_Folder", folder);
             Xamarin.Essentials.Preferences.Set("Start_Folder_Selected", true);
             foreach (var box in new[] { "Cbox3", "Cbox5", "Cbox6", "Cbox9", "Cbox13" })   // doc, docx, xls, pdf, pptx
                 Xamarin.Essentials.Preferences.Set(box + "_Status", true);
+            phone.Start();
+            var results = phone.Search(Term);
 
-            var loop = UiLoop.Install();
-            new FindWiz.Droid.MainActivity().Create(new Android.OS.Bundle());
-            loop.Pump();
-            var search = Host.TopPage;
-            search.FindByName<Entry>("Search_Term").Text = Term;
-            search.FindByName<Button>("Start_Search").SendClicked();
-            var results = Host.TopPage;
-            Assert.True(loop.Pump(() => results.FindByName<VisualElement>("End_Search_label").IsVisible, 60000));
-
-            var hits = results.FindByName<Grid>("Hits_grid").Children.OfType<Label>().Select(l => l.FormattedText.ToString()).ToList();
+            var hits = Phone.Rows(results);
             foreach (var name in new[] { "sheet.xls", "paper.pdf", "letter.docx", "slides.pptx" })
                 Assert.Contains(hits, h => h.Contains(name) && h.Contains(Term));
             Assert.DoesNotContain(hits, h => h.Contains("old.doc"));

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace FindWiz.Tests
 {
-    // Enable by renaming to XamlTests.cs once FindWiz builds and the test project references it.
+    [Collection("App")]
     public class XamlTests
     {
         [Fact]
