@@ -86,5 +86,25 @@ namespace FindWiz.Tests
 
         public static System.Collections.Generic.List<string> Rows(HitsRunningTotals hits) =>
             hits.FindByName<Grid>("Hits_grid").Children.OfType<Label>().Select(l => l.FormattedText.ToString()).ToList();
+
+        // The start folder and these options ("Cbox2", ...) saved as the app's screens save them, then the app started
+        // (and its store check done: no test may end while its delay is pending).
+        public void Start(string folder, params string[] options)
+        {
+            Xamarin.Essentials.Preferences.Set("First_Run_Of_This_Program", false);
+            Xamarin.Essentials.Preferences.Set("Start_Search_Folder", folder);
+            Xamarin.Essentials.Preferences.Set("Start_Folder_Selected", true);
+            foreach (var option in options) Xamarin.Essentials.Preferences.Set(option + "_Status", true);
+            Start();
+            Loop.Pump(() => View<VisualElement>("Buy_Premium_Button").IsVisible);   // the start-up's store check is done
+
+        }
+
+        // The premium version, as the start-up sets it when the store knows the purchase (Set_APP_for_Premium_Purchased).
+        public static void Paid()
+        {
+            App.Premium_Is_Purchased = true;
+            App.P_set_sw_3 = "sw_45454_wh3";
+        }
     }
 }

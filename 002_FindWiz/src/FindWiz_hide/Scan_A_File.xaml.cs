@@ -1799,6 +1799,7 @@ namespace FindWiz
             if (!entry_is_valid())
             {
                 UserDialogs.Instance.HideLoading();
+                Restore_OS_Search_Terms();
                 return;
             }
             
