@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -86,12 +85,13 @@ namespace FindWiz.Tests
             phone.Start(folder, "Cbox2", "Cbox4", "Cbox18");   // txt, case sensitive, file names; subfolders off
             Phone.Paid();
 
-            var rows = Phone.Rows(phone.Search("Fox"));
+            var hits = phone.Search("Fox");
+            var rows = Phone.Rows(hits);
 
             Assert.Equal(2, rows.Count);
             Assert.EndsWith("Hits: 1 fox, Fox and FOX", Row(rows, "mixed.txt"));
             // A hit in the name shows the name split around it.
-            var label = On<Grid>((HitsRunningTotals)phone.Top, "Hits_grid").Children.OfType<Label>().Single(l => l.FormattedText.ToString().Contains("-notes.txt"));
+            var label = On<Grid>(hits, "Hits_grid").Children.OfType<Label>().Single(l => l.FormattedText.ToString().Contains("-notes.txt"));
             Assert.Equal(new[] { "", "Fox", "-notes.txt" }, label.FormattedText.Spans.Skip(2).Take(3).Select(s => s.Text));
         }
 
@@ -159,9 +159,9 @@ namespace FindWiz.Tests
             Assert.False(notice);
             Assert.Empty(TextToSpeech.Spoken);
 
-            phone.Tap("TB_1");
-            phone.Tap("TB_3");
-            phone.Tap("TB_4");
+            phone.Tap("TB_1");   // show the folder being searched
+            phone.Tap("TB_3");   // speak "Search is finished"
+            phone.Tap("TB_4");   // display the Large File Notice
             phone.Tap("New_Search_button");
             Assert.True(Searched(out notice));
             Assert.True(notice);

@@ -16,21 +16,20 @@ namespace FindWiz.Tests
         string file;
 
         // Searches a folder holding this one text file for "fox" and taps its hit.
-        Scan_A_File Open(string text)
+        void Open(string text)
         {
             var folder = Phone.Folder("scan");
             file = Path.Combine(folder, "story.txt");
             File.WriteAllText(file, text);
             phone.Start(folder, "Cbox2");
             hits = phone.Search("fox");
-            return Reopen();
+            Reopen();
         }
 
-        Scan_A_File Reopen()
+        void Reopen()
         {
             Host.Tap(hits.FindByName<Grid>("Hits_grid").Children.OfType<Label>().Single());
             Assert.True(phone.Loop.Pump(() => phone.Top is Scan_A_File));
-            return (Scan_A_File)phone.Top;
         }
 
         string Text(string name) => phone.View<Label>(name).FormattedText.ToString();
@@ -49,6 +48,13 @@ namespace FindWiz.Tests
             Assert.True(phone.Loop.Pump(() => Acr.UserDialogs.UserDialogs.LoadingTitle == null && Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count == 0));
         }
 
+        // Next, Previous, Goto and the Nav toggle answer at once.
+        void Nav(string name)
+        {
+            ((IButtonController)phone.View<VisualElement>(name)).SendClicked();
+            phone.Loop.Pump(idleMs: 20);
+        }
+
         void AdHoc(string term)
         {
             phone.View<Entry>("Search_Term").Text = term;
@@ -58,25 +64,25 @@ namespace FindWiz.Tests
         [Fact]
         public void A_hit_opens_its_file_where_Next_and_Previous_wrap_Goto_rows_and_the_orange_bar_jump_and_Back_returns()
         {
-            // Hits at 4 and 50 share the first row of 1000 characters; the hit at 3000 gets a row of its own.
+            // Hits at 4 and 49 share the first row of 1000 characters; the hit at 3007 gets a row of its own.
             Open("the fox" + new string(' ', 40) + "a fox" + new string('.', 2950) + "last fox.");
             Assert.Equal("Hit 1 of 3", Text("Hit_Heading2").Trim());
             Assert.Equal("Loc.:\n0 %", Text("Hit_Heading3"));
             Assert.Equal("File Path: " + file + " Original Term:  fox ", Text("Screen_File_Path"));
 
-            phone.Tap("Next_Hit_button");
-            phone.Tap("Next_Hit_button");
+            Nav("Next_Hit_button");
+            Nav("Next_Hit_button");
             Assert.Equal(("Hit 3 of 3", "Loc.:\n99 %"), (Text("Hit_Heading2").Trim(), Text("Hit_Heading3")));
-            phone.Tap("Next_Hit_button");
+            Nav("Next_Hit_button");
             Assert.Equal("Hit 1 of 3", Text("Hit_Heading2").Trim());
-            phone.Tap("Previous_Hit_button");
+            Nav("Previous_Hit_button");
             Assert.Equal("Hit 3 of 3", Text("Hit_Heading2").Trim());
 
             phone.View<Entry>("Goto_Hit_entry").Text = "2";
-            phone.Tap("Goto_Hit_button");
+            Nav("Goto_Hit_button");
             Assert.Equal("Hit 2 of 3", Text("Hit_Heading2").Trim());
             phone.View<Entry>("Goto_Hit_entry").Text = "4";
-            phone.Tap("Goto_Hit_button");
+            Nav("Goto_Hit_button");
             Assert.Equal("The hit number must be 1 to 3", Host.Dialogs.Single().Message);
             Host.Dialogs.Single().Answer(true);
 
@@ -119,19 +125,19 @@ namespace FindWiz.Tests
 
             Assert.Equal("Hit 1 of 4", Text("Hit_Heading2").Trim());
             Assert.EndsWith(" Original Term:  fox  (2)   AD-HOC Term:  dog  (2) ", Text("Screen_File_Path"));
-            var order = Enumerable.Range(0, 4).Select(_ => { var c = Current(); phone.Tap("Next_Hit_button"); return c; }).ToList();
+            var order = Enumerable.Range(0, 4).Select(_ => { var c = Current(); Nav("Next_Hit_button"); return c; }).ToList();
             Assert.Equal(new[] { ("fox", Color.LawnGreen), ("dog", Color.Yellow), ("fox", Color.LawnGreen), ("dog", Color.Yellow) }, order);
 
-            phone.Tap("AD_HOC_Switch");   // original hits only
-            phone.Tap("Next_Hit_button");
+            Nav("AD_HOC_Switch");   // original hits only
+            Nav("Next_Hit_button");
             Assert.Equal("Hit 3 of 4", Text("Hit_Heading2").Trim());
-            phone.Tap("AD_HOC_Switch");   // AD-HOC hits only
-            phone.Tap("Next_Hit_button");
+            Nav("AD_HOC_Switch");   // AD-HOC hits only
+            Nav("Next_Hit_button");
             Assert.Equal("Hit 4 of 4", Text("Hit_Heading2").Trim());
-            phone.Tap("Next_Hit_button");
+            Nav("Next_Hit_button");
             Assert.Equal("Hit 2 of 4", Text("Hit_Heading2").Trim());
-            phone.Tap("AD_HOC_Switch");   // both
-            phone.Tap("Next_Hit_button");
+            Nav("AD_HOC_Switch");   // both
+            Nav("Next_Hit_button");
             Assert.Equal("Hit 3 of 4", Text("Hit_Heading2").Trim());
 
             Press("AD_HOC_Search");
@@ -143,26 +149,25 @@ namespace FindWiz.Tests
         public void An_AD_HOC_term_of_two_words_overlapping_the_original_or_without_hits_is_refused_and_Cancel_keeps_the_original()
         {
             Open("The quick brown fox jumps over the lazy dog. Another fox here.");
-            phone.Tap("AD_HOC_Search");
-            foreach (var (term, message) in new[] {
-                ("lazy dog", "You can only use one term for an AD-HOC search."),
-                ("ox", "This AD-HOC search term overlaps the positions of the Original search term in 2 locations. Please type another term."),
-                ("zebra", "This Search Term has no hits in this file.") })
+            void Refused(string term, string message)
             {
                 AdHoc(term);
                 Assert.Equal(message, Host.Dialogs.Single().Message);
                 Host.Dialogs.Single().Answer(true);
             }
-            Press("Cancel");
-            Assert.Equal(("Hit 1 of 2", "fox fox"), (Text("Hit_Heading2").Trim(), Highlighted()));
 
-            // The refused terms left the original search as it was, for this file and the next opened.
             phone.Tap("AD_HOC_Search");
-            AdHoc("ox");
-            Host.Dialogs.Single().Answer(true);
-            phone.Tap("Cancel");
+            Refused("lazy dog", "You can only use one term for an AD-HOC search.");
+            Refused("ox", "This AD-HOC search term overlaps the positions of the Original search term in 2 locations. Please type another term.");
+            Press("Cancel");
+            // The refused terms left the original search as it was, for the next file opened too.
             phone.Back();
             Reopen();
+            Assert.Equal(("Hit 1 of 2", "fox fox"), (Text("Hit_Heading2").Trim(), Highlighted()));
+
+            phone.Tap("AD_HOC_Search");
+            Refused("zebra", "This Search Term has no hits in this file.");
+            Press("Cancel");
             Assert.Equal(("Hit 1 of 2", "fox fox"), (Text("Hit_Heading2").Trim(), Highlighted()));
         }
     }
