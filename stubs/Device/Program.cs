@@ -93,11 +93,12 @@ static class Program
         Console.WriteLine("? " + Help);
     }
 
-    // A visible view by its x:Name, else by the text or image it shows.
+    // A visible view by its x:Name, else a label showing exactly this text, else by the text or image it shows.
     static T Find<T>(Page page, string what, Func<T, bool> can = null) where T : View
     {
         var views = Host.VisibleViews(page).OfType<T>().Where(v => can == null || can(v)).ToList();
-        return views.FirstOrDefault(v => Host.NameOf(v) == what) ?? views.FirstOrDefault(v => Describe(v) is string d && d.Contains(what));
+        return views.FirstOrDefault(v => Host.NameOf(v) == what) ?? views.FirstOrDefault(v => Describe(v) is string d && d.StartsWith("\"" + what + "\""))
+            ?? views.FirstOrDefault(v => Describe(v) is string d && d.Contains(what));
     }
 
     static void Show()

@@ -24,6 +24,7 @@ namespace FindWiz.Tests
             while (PopupNavigation.Instance.PopupStack.Count > 0) PopupNavigation.Instance.PopAsync();
             App.Premium_Is_Purchased = false;
             App.P_set_sw_3 = "";
+            Plugin.InAppBilling.CrossInAppBilling.ForgetPurchases();
         }
 
         // A new folder of the test's own in the phone's storage.
@@ -46,6 +47,13 @@ namespace FindWiz.Tests
             var item = Top.ToolbarItems.FirstOrDefault(t => t.Text == what || Host.NameOf(t) == what);
             if (item != null) item.Activate();
             else Host.VisibleViews(Top).OfType<IButtonController>().First(b => Is(b, what)).SendClicked();
+            Loop.Pump();
+        }
+
+        // The user taps the label showing this text (a folder in the picker, a drive card).
+        public void TapLabel(string text)
+        {
+            Host.Tap(Host.VisibleViews(Top).OfType<Label>().First(l => l.Text == text && l.GestureRecognizers.Count > 0));
             Loop.Pump();
         }
 

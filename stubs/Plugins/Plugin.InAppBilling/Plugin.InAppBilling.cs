@@ -59,6 +59,9 @@ namespace Plugin.InAppBilling
         // For tests only: the store now knows this purchase (nothing in the app calls it).
         public static void RecordPurchase(InAppBillingPurchase purchase) => purchases.Add(purchase);
 
+        // For tests only: the store forgets the purchases a test recorded.
+        public static void ForgetPurchases() => purchases.Clear();
+
         class Store : IInAppBilling
         {
             public Task<bool> ConnectAsync(bool enablePendingPurchases = true) => Task.FromResult(true);
