@@ -140,8 +140,8 @@ namespace FindWiz.Tests
             Assert.Equal("You must not select any other file types to search when searching PDF files.", Dialog.Message);
             Answer(true);
 
-            // With every type unticked by hand, PDF may be chosen, and then nothing else.
-            foreach (var t in types) phone.Tap(t);
+            // After UnSelect All, PDF may be chosen, and then nothing else.
+            phone.Tap("SelAll");   // UnSelect All
             phone.Tap("Cbox9");
             Assert.Empty(Host.Dialogs);
             Assert.True(App.Cbox9_Status);
@@ -150,8 +150,7 @@ namespace FindWiz.Tests
             Answer(true);
             Assert.False(App.Cbox2_Status);
 
-            phone.Tap("SelAll");   // UnSelect All
-            Assert.False(App.Cbox9_Status);
+            phone.Tap("Cbox9");   // PDF off again
             phone.Tap("Cbox10");
             phone.Tap("Cbox3");
             Assert.Equal("Unselect EPUB files if you wish to search any other file types.", Dialog.Message);

@@ -675,7 +675,7 @@ public void Cbox9_Checked (object o, EventArgs e)
             if (App.Cbox15_Status == true)  // HTML
                 counter++;
 
-            if (App.Cbox17_Status == true && Cbox17.IsVisible)  // XPS
+            if (App.Cbox17_Status == true)  // XPS
                 counter++;
 
             return counter;
