@@ -1,11 +1,8 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Text;
 using DocumentFormat.OpenXml.Packaging;
 using NPOI.HSSF.UserModel;
-using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 using A = DocumentFormat.OpenXml.Drawing;
 using P = DocumentFormat.OpenXml.Presentation;
@@ -31,12 +28,7 @@ namespace FindWiz.Tests
             File.WriteAllText(Path.Combine(folder, "old.doc"), "an old " + Term + " document");
 
             var phone = new Phone();
-            Xamarin.Essentials.Preferences.Set("First_Run_Of_This_Program", false);
-            Xamarin.Essentials.Preferences.Set("Start_Search_Folder", folder);
-            Xamarin.Essentials.Preferences.Set("Start_Folder_Selected", true);
-            foreach (var box in new[] { "Cbox3", "Cbox5", "Cbox6", "Cbox9", "Cbox13" })   // doc, docx, xls, pdf, pptx
-                Xamarin.Essentials.Preferences.Set(box + "_Status", true);
-            phone.Start();
+            phone.Start(folder, "Cbox3", "Cbox5", "Cbox6", "Cbox9", "Cbox13");   // doc, docx, xls, pdf, pptx
             var results = phone.Search(Term);
 
             var hits = Phone.Rows(results);

@@ -1,11 +1,8 @@
-using System;
 using System.IO;
 using System.Linq;
 using FindWiz.Views;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Xamarin.Essentials;
 using Xunit;
 
 namespace FindWiz.Tests
@@ -59,8 +56,7 @@ namespace FindWiz.Tests
             phone.Tap("Cloud");
             Assert.Equal("PREMIUM FEATURE ONLY:", Host.Dialogs.Single().Title);
             Host.Dialogs.Single().Answer(true);
-            App.Premium_Is_Purchased = true;
-            App.P_set_sw_3 = "sw_45454_wh3";
+            Phone.Paid();
             phone.Opens<Cloud_Mapping_Options>("Cloud");
         }
 
@@ -70,12 +66,7 @@ namespace FindWiz.Tests
             var folder = Phone.Folder("pages");
             File.WriteAllText(Path.Combine(folder, "REPORT.TXT"), "a quokka in a file with an upper-case extension");
             File.WriteAllText(Path.Combine(folder, "old.doc"), "an old quokka");
-            Preferences.Set("First_Run_Of_This_Program", false);
-            Preferences.Set("Start_Search_Folder", folder);
-            Preferences.Set("Start_Folder_Selected", true);
-            Preferences.Set("Cbox2_Status", true);   // txt
-            Preferences.Set("Cbox3_Status", true);   // doc
-            phone.Start();
+            phone.Start(folder, "Cbox2", "Cbox3");   // txt, doc
 
             var hits = phone.Search("quokka");
 

@@ -105,7 +105,6 @@ namespace FindWiz.Tests
             foreach (var option in options) Xamarin.Essentials.Preferences.Set(option + "_Status", true);
             Start();
             Loop.Pump(() => View<VisualElement>("Buy_Premium_Button").IsVisible);   // the start-up's store check is done
-
         }
 
         // The premium version, as the start-up sets it when the store knows the purchase (Set_APP_for_Premium_Purchased).

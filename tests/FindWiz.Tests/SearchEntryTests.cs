@@ -162,12 +162,8 @@ namespace FindWiz.Tests
         {
             var folder = Phone.Folder("history");
             File.WriteAllText(Path.Combine(folder, "a.txt"), "a fox");
-            Preferences.Set("First_Run_Of_This_Program", false);
-            Preferences.Set("Start_Search_Folder", folder);
-            Preferences.Set("Start_Folder_Selected", true);
-            Preferences.Set("Cbox2_Status", true);
             Preferences.Set("Terms_List_For_Preferences", "beta\u0005alpha\u0005");
-            phone.Start();
+            phone.Start(folder, "Cbox2");
 
             phone.Search("fox");
             phone.Tap("New_Search_button");
