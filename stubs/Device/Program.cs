@@ -16,7 +16,7 @@ using Xamarin.Forms.Internals;
 
 static class Program
 {
-    const string Help = "commands: tap NAME|TEXT, type NAME TEXT, pick NAME ITEM|INDEX, touch NAME X,Y, menu, back, ok, cancel, answer TEXT, show, quit";
+    const string Help = "commands: tap NAME|TEXT, type NAME TEXT, pick NAME ITEM|INDEX, touch NAME X,Y, menu, back, arrow, ok, cancel, answer TEXT, show, quit";
 
     static int Main()
     {
@@ -64,6 +64,7 @@ static class Program
             case "cancel" when dialog != null: dialog.Answer(false); return;
             case "answer" when dialog != null: if (dialog.IsPrompt) dialog.Answer(arg); else dialog.Answer(arg == dialog.Accept); return;
             case "back": if (!Rg.Plugins.Popup.Popup.SendBackPressed()) Host.Back(); return;
+            case "arrow": page.Navigation.PopAsync(); return;   // the navigation bar's arrow: pops without asking the page
             case "menu":
                 if (Application.Current.MainPage is MasterDetailPage md) md.IsPresented = !md.IsPresented;
                 return;

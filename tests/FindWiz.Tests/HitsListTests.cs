@@ -96,6 +96,26 @@ namespace FindWiz.Tests
         }
 
         [Fact]
+        public void Search_All_Drives_at_once_lists_the_hits_of_each_known_drive_once()
+        {
+            var first = Phone.Folder("drive1");
+            var second = Directory.CreateDirectory("/storage/card-" + System.Guid.NewGuid().ToString("N")).FullName;   // an SD card
+            Write(first, "one.txt", "a fox on the phone");
+            Write(second, "two.txt", "a fox on the card");
+            Preferences.Set("Drive01", first);
+            Preferences.Set("Drive02", second);
+            phone.Start(first, "Cbox2", "Cbox1");
+            Phone.Paid();
+            phone.Tap("Search_All_Drives");
+
+            var rows = Phone.Rows(phone.Search("fox"));
+
+            Assert.Equal(2, rows.Count);
+            Assert.StartsWith("D1 ", Row(rows, "one.txt"));
+            Assert.StartsWith("D2 ", Row(rows, "two.txt"));
+        }
+
+        [Fact]
         public void Pause_stops_the_search_where_it_is_a_hit_opens_only_while_paused_and_New_Search_goes_back()
         {
             var folder = Phone.Folder("pause");

@@ -45,7 +45,7 @@ namespace FindWiz.Tests
             phone.Start();
 
             phone.Opens<Folder_Picker>("Select a Start Folder");
-            phone.TapLabel("/storage/emulated/0");
+            phone.TapLabel("/storage/emulated");
             phone.TapLabel(Path.GetFileName(folder));
             phone.TapLabel("empty");
             Assert.Equal("This folder is empty. It cannot be selected.", Dialog.Message);
@@ -66,7 +66,7 @@ namespace FindWiz.Tests
 
             // Back to Root shows the drives again; Cancel leaves the start folder as it was.
             phone.Opens<Folder_Picker>("Select a Start Folder");
-            phone.TapLabel("/storage/emulated/0");
+            phone.TapLabel("/storage/emulated");
             phone.Tap("Back to Root");
             Assert.False(phone.View<Button>("Go_To_Root_Button").IsVisible);
             phone.Tap("Cancel");
