@@ -33,6 +33,14 @@ namespace FindWiz.Tests
         }
 
         [Fact]
+        public void IndentedRtfLosesItsIndentAcrossEmptyAndShortLines()
+        {
+            var rtf = "{\\rtf1\n    first\\par\n\n    second}\n  ";
+
+            Assert.Equal("first\nsecond", Convert(rtf));
+        }
+
+        [Fact]
         public void UnicodeEscapesDropTheirFallback()
         {
             // \'hh fallback, a delimiter space, a negative N and a surrogate pair (U+1F600)
@@ -66,8 +74,10 @@ namespace FindWiz.Tests
 
             var rtf = TextToRtf.ConvertPlainTextToRtf(text);
 
-            Assert.StartsWith("{\\rtf11 apple", rtf);
+            Assert.StartsWith("{\\rtf1 1 apple", rtf);
             Assert.Equal(text, Convert(rtf));
+            var segments = RtfToText.ConvertRtfToSegmentedText(TextToRtf.ConvertPlainTextToRtf(" 2 pears")).Segments;
+            Assert.Equal(" 2 pears", Assert.IsType<RtfTextSegment>(Assert.Single(segments)).Text);
         }
 
         [Fact]

@@ -36,13 +36,13 @@ namespace Dravitia.TextConverter.Rtf
             if (allLines.Length > 2)
             {
                 var spaceCounts = allLines.Select((curr, index) => curr.TakeWhile(currChar => currChar == ' ').Count());
-                var trimSpacesCount = spaceCounts.Where((curr, index) => index > 0 || curr > 0).Min();
+                var trimSpacesCount = spaceCounts.Where((curr, index) => (index > 0 || curr > 0) && !string.IsNullOrWhiteSpace(allLines[index])).DefaultIfEmpty().Min();
 
                 lines = new List<string> { allLines.First().TrimStart() }.Concat(
                         allLines.Where((curr, index) => index > 0)
                                 .Select(curr =>
                                 {
-                                    return trimSpacesCount == 0 ? curr : curr.Substring(trimSpacesCount);
+                                    return trimSpacesCount == 0 ? curr : curr.Substring(Math.Min(trimSpacesCount, curr.Length));
                                 })).ToList();
             }
             else if (allLines.Length == 2)

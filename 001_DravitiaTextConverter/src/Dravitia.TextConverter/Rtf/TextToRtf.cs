@@ -17,7 +17,7 @@ namespace Dravitia.TextConverter.Rtf
             {
                 return string.Empty;
             }
-            var rtf = "{\\rtf1";
+            var rtf = "{\\rtf1 ";
             rtf += plainText.EscapeForRtf();
             rtf += "}";
             return rtf;
@@ -40,7 +40,7 @@ namespace Dravitia.TextConverter.Rtf
                 return string.Empty;
             }
 
-            return "{\\rtf1" +
+            return "{\\rtf1 " +
                    segmentedRtf.Segments.Select(segment =>
                    {
                        switch (segment)
