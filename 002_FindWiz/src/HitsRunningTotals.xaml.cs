@@ -2416,10 +2416,24 @@ namespace FindWiz
                     unformat_doc(filePath);
                     break;
                 case "xls":
-                    text_global = unformat_xls(filePath);
+                    try
+                    {
+                        text_global = unformat_xls(filePath);
+                    }
+                    catch
+                    {
+                        dump_to_bad_files(filePath);
+                    }
                     break;
                 case "txt":
-                    text_global = File.ReadAllText(filePath);
+                    try
+                    {
+                        text_global = File.ReadAllText(filePath);
+                    }
+                    catch
+                    {
+                        dump_to_bad_files(filePath);
+                    }
                     break;
             }
 

@@ -29,13 +29,17 @@ namespace FindWiz.Tests
 
             var phone = new Phone();
             phone.Start(folder, "Cbox3", "Cbox5", "Cbox6", "Cbox9", "Cbox13");   // doc, docx, xls, pdf, pptx
-            var results = phone.Search(Term);
+            var locked = Path.Combine(folder, "locked.xls");
+            WriteXls(locked);
+            HitsRunningTotals results;
+            using (File.Open(locked, FileMode.Open, FileAccess.Read, FileShare.None)) results = phone.Search(Term);
 
             var hits = Phone.Rows(results);
             foreach (var name in new[] { "sheet.xls", "paper.pdf", "letter.docx", "slides.pptx" })
                 Assert.Contains(hits, h => h.Contains(name) && h.Contains(Term));
             Assert.DoesNotContain(hits, h => h.Contains("old.doc"));
             Assert.Contains(App.Bad_Files_Info.Cast<Bad_FILES>(), f => f.Fname.EndsWith("old.doc"));
+            Assert.Contains(App.Bad_Files_Info.Cast<Bad_FILES>(), f => f.Fname == locked);
         }
 
         static void WriteXls(string path)

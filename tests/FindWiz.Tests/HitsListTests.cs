@@ -53,9 +53,13 @@ namespace FindWiz.Tests
             phone.Start(folder, "Cbox2", "Cbox8", "Cbox15", "Cbox11", "Cbox12", "Cbox10", "Cbox1");
             Phone.Paid();
 
-            var rows = Phone.Rows(phone.Search("fox"));
+            // A file another app holds locked is set aside as a bad file; the search goes on.
+            var locked = Write(folder, "locked.txt", "a locked fox");
+            System.Collections.Generic.List<string> rows;
+            using (File.Open(locked, FileMode.Open, FileAccess.Read, FileShare.None)) rows = Phone.Rows(phone.Search("fox"));
 
             Assert.Equal(7, rows.Count);
+            Assert.Contains(App.Bad_Files_Info.Cast<Bad_FILES>(), f => f.Fname == locked);
             Assert.StartsWith("D1 ", Row(rows, "notes.txt"));
             Assert.Contains("Term: fox  Hits: 100 a ", Row(rows, "notes.txt"));   // capped at Max_Hits_In_A_File
             Assert.EndsWith("Hits: 1 The rtf fox is here.", Row(rows, "letter.rtf"));

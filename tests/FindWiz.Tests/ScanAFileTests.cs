@@ -159,6 +159,7 @@ namespace FindWiz.Tests
             phone.Tap("AD_HOC_Search");
             Refused("lazy dog", "You can only use one term for an AD-HOC search.");
             Refused("ox", "This AD-HOC search term overlaps the positions of the Original search term in 2 locations. Please type another term.");
+            Refused("\"brown fox jumps\"", "This AD-HOC search term overlaps the positions of the Original search term in 1 location. Please type another term.");
             Press("Cancel");
             // The refused terms left the original search as it was, for the next file opened too.
             phone.Back();

@@ -71,6 +71,12 @@ namespace FindWiz.Tests
             Assert.False(phone.View<Button>("Go_To_Root_Button").IsVisible);
             phone.Tap("Cancel");
             Assert.Equal(folder, phone.View<Label>("Plabel").Text);
+
+            // The storage root picked as it is listed is its folder 0.
+            phone.Opens<Folder_Picker>("Select a Start Folder");
+            phone.TapLabel("/storage/emulated");
+            phone.Tap("Click to Pick: ");
+            Assert.Equal("/storage/emulated/0", Preferences.Get("Start_Search_Folder", ""));
         }
 
         [Fact]

@@ -56,6 +56,10 @@ namespace FindWiz.Tests
             Assert.False(Find("\"add the facility\"", "we addthe  facility now"));
             Assert.True(Find("\"add the facility\"", "to add the facility"));
             Assert.Equal((3, 16), (App.last_loc, App.last_lenght));
+
+            // Blanks before the first term are not part of it.
+            Assert.True(Find("  fox \"big dog\"", "a big dog and a fox"));
+            Assert.Equal((16, 3), (App.last_loc, App.last_lenght));
         }
 
         [Fact]

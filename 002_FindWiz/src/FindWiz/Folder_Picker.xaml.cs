@@ -391,7 +391,7 @@ namespace FindWiz
 
         async void On_Folder_Picked(object sender, EventArgs args)
         {
-                    App.Start_Search_Folder = Current_Displayed_Parent.Text;
+                    App.Start_Search_Folder = Current_Displayed_Parent.Text == "/storage/emulated" ? "/storage/emulated/0" : Current_Displayed_Parent.Text;  // the root lists its /0 folder
 
             // store the drive in the matching preference
             if (App.Start_Search_Folder.StartsWith("/storage/emulated")) { Preferences.Set("Drive01", App.Start_Search_Folder); }

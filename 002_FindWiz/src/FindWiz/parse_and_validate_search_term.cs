@@ -112,7 +112,8 @@ namespace FindWiz
 				temp_end_loc = App.OS_Start_Positions[i] + App.OS_Positions_Lenght[i] - 1;
 
 				if ((App.last_loc >= App.OS_Start_Positions[i] && App.last_loc <= temp_end_loc) ||
-				    (temp_end_loc_this_hit >= App.OS_Start_Positions[i] && temp_end_loc_this_hit <= temp_end_loc))
+				    (temp_end_loc_this_hit >= App.OS_Start_Positions[i] && temp_end_loc_this_hit <= temp_end_loc) ||
+				    (App.last_loc < App.OS_Start_Positions[i] && temp_end_loc_this_hit > temp_end_loc))
 				{ return true; }
 			}
 
@@ -245,6 +246,8 @@ namespace FindWiz
 				}
 				else
 				{
+					if (search_term.Substring(i, 1) == " " && term1.Length == 0) { continue; }  // blanks before term 1
+
 					if (search_term.Substring(i, 1) == " " &&
 					    term1.Length > 0 &&
 					    term1.Substring(0, 1) != "\"")
