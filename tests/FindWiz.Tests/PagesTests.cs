@@ -20,6 +20,11 @@ namespace FindWiz.Tests
             phone.Start();
             var main = Assert.IsType<MainPage>(Application.Current.MainPage);
             Assert.IsType<ItemsPage>(Host.TopPage);
+            // On a first launch the start's permission requests are answered later: a grant clears the flags it set.
+            App.App_Cannot_Run_Because_Read_Permission_Not_Granted = App.Write_Permission_Not_Granted = true;
+            new FindWiz.Droid.MainActivity().OnRequestPermissionsResult(1, new[] { Android.Manifest.Permission.ReadExternalStorage, Android.Manifest.Permission.WriteExternalStorage },
+                new[] { Android.Content.PM.Permission.Granted, Android.Content.PM.Permission.Granted });
+            Assert.False(App.App_Cannot_Run_Because_Read_Permission_Not_Granted || App.Write_Permission_Not_Granted);
 
             main.IsPresented = true;
             phone.Opens<AboutPage>("About");

@@ -96,6 +96,10 @@ namespace FindWiz.Droid
         {
             Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
 
+            // Re-Check once the user has answered the requests of OnCreate
+            if (AndroidX.Core.Content.ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.ReadExternalStorage) == Android.Content.PM.Permission.Granted) { App.App_Cannot_Run_Because_Read_Permission_Not_Granted = false; }
+            if (AndroidX.Core.Content.ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.WriteExternalStorage) == Android.Content.PM.Permission.Granted) { App.Write_Permission_Not_Granted = false; }
+
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
         }
 
