@@ -39,15 +39,13 @@ namespace Dravitia.TextConverter.Rtf
 
             if (parseTree is RtfParser.FoundPlainTextContext plainText)
             {
-                var plain = plainText.plaintext.GetText();
-                return plain;
+                return plainText.plaintext.GetText();
             }
 
             var visitor = new RtfToPlainTextVisitor();
             var parsedText = visitor.VisitFoundRtf((RtfParser.FoundRtfContext)parseTree);
 
-            var replaced = Regex.Replace(parsedText, "( |\\t)*(\r\n?|\n)", Environment.NewLine);
-            return replaced.Trim();
+            return Regex.Replace(parsedText, "( |\\t)*(\r\n?|\n)", Environment.NewLine).Trim();
         }
 
         private static SegmentedRtf ConvertRtfTextToSegmented(string rtfInput)
@@ -64,8 +62,7 @@ namespace Dravitia.TextConverter.Rtf
             }
 
             var visitor = new RtfToSegmentedPlainTextVisitor();
-            var parsedText = visitor.VisitFoundRtf((RtfParser.FoundRtfContext)parseTree);
-            return parsedText;
+            return visitor.VisitFoundRtf((RtfParser.FoundRtfContext)parseTree);
         }
 
         private static IParseTree GetParseTree(string rtfInput)

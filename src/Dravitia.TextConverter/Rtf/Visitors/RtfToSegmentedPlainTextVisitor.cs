@@ -103,18 +103,18 @@ namespace Dravitia.TextConverter.Rtf
                 }
                 else if (groupingComponent.unicodeEscaped != null)
                 {
-                    var digewMelderSignHexFormat = Convert.ToByte(groupingComponent.unicodeEscaped.Text.Substring(2), fromBase: 16);
-                    // Now we have the digewMelder sign, for which we have to find the correct ANSI(265-1252)-Unicode-Character
+                    var escapedByte = Convert.ToByte(groupingComponent.unicodeEscaped.Text.Substring(2), fromBase: 16);
+                    // Now we have the escaped byte, for which we have to find the correct ANSI(265-1252)-Unicode-Character
                     // to do so, we have to look it up in the Windows-1252 encoding
-                    if (digewMelderSignHexFormat.IsPrintableUnicodeEscape())
+                    if (escapedByte.IsPrintableUnicodeEscape())
                     {
                         var windowsAnsiEncoding = System.Text.Encoding.GetEncoding(1252);
-                        var chracter = windowsAnsiEncoding.GetString(new[] { digewMelderSignHexFormat });
+                        var character = windowsAnsiEncoding.GetString(new[] { escapedByte });
 
                         // Special escaping for specific character
-                        if (!Regex.IsMatch(chracter, "･"))
+                        if (!Regex.IsMatch(character, "･"))
                         {
-                            sb.Append(chracter);
+                            sb.Append(character);
                         }
                     }
                 }
@@ -125,18 +125,18 @@ namespace Dravitia.TextConverter.Rtf
                         && decimalRepresentation >= byte.MinValue
                         && decimalRepresentation <= byte.MaxValue)
                     {
-                        // Now we have the digewMelder sign, for which we have to find the correct ANSI(265-1252)-Unicode-Character
+                        // Now we have the escaped byte, for which we have to find the correct ANSI(265-1252)-Unicode-Character
                         // to do so, we have to look it up in the Windows-1252 encoding
                         var byteRepresentation = (byte)decimalRepresentation;
                         if (byteRepresentation.IsPrintableUnicodeEscape())
                         {
                             var windowsAnsiEncoding = System.Text.Encoding.GetEncoding(1252);
-                            var chracter = windowsAnsiEncoding.GetString(new[] { byteRepresentation });
+                            var character = windowsAnsiEncoding.GetString(new[] { byteRepresentation });
 
                             // Special escaping for specific character
-                            if (!Regex.IsMatch(chracter, "･"))
+                            if (!Regex.IsMatch(character, "･"))
                             {
-                                sb.Append(chracter);
+                                sb.Append(character);
                             }
                         }
                     }
