@@ -1,5 +1,3 @@
-using System;
-
 using GemBox.Document;
 using Xamarin.Essentials;
 
@@ -12,7 +10,6 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Runtime;
-using Android.Content.Res;
 
 namespace FindWiz.Droid
 {
@@ -23,10 +20,8 @@ namespace FindWiz.Droid
         {
             ComponentInfo.SetLicense("YOUR-GEMBOX-DOCUMENT-LICENSE-KEY");
 
-            var context = Xamarin.Essentials.Platform.AppContext; Activity activity = Xamarin.Essentials.Platform.CurrentActivity;
-
-            var x = Xamarin.Forms.Platform.Android.FormsAppCompatActivity.TabLayoutResource = Resource.Layout.Tabbar;
-            x = Xamarin.Forms.Platform.Android.FormsAppCompatActivity.ToolbarResource = Resource.Layout.Toolbar;
+            Xamarin.Forms.Platform.Android.FormsAppCompatActivity.TabLayoutResource = Resource.Layout.Tabbar;
+            Xamarin.Forms.Platform.Android.FormsAppCompatActivity.ToolbarResource = Resource.Layout.Toolbar;
 
             base.OnCreate(savedInstanceState);
 
@@ -53,35 +48,31 @@ namespace FindWiz.Droid
 
             // Permissions are checked
 
-            Android.Content.PM.Permission x3 = AndroidX.Core.Content.ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.ReadExternalStorage);
-            string x2 = x3.ToString(); // will be "Granted" when granted
-            if (x2 != "Granted")
+            Android.Content.PM.Permission readPermission = AndroidX.Core.Content.ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.ReadExternalStorage);
+            if (readPermission != Android.Content.PM.Permission.Granted)
             {
                 App.App_Cannot_Run_Because_Read_Permission_Not_Granted = true;
                 
                 AndroidX.Core.App.ActivityCompat.RequestPermissions(this, new[] { Android.Manifest.Permission.ReadExternalStorage, Android.Manifest.Permission.WriteExternalStorage }, 1);
 
                 // Re-Check
-                x3 = AndroidX.Core.Content.ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.ReadExternalStorage);
-                x2 = x3.ToString();
-                if (x2 == "Granted")
+                readPermission = AndroidX.Core.Content.ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.ReadExternalStorage);
+                if (readPermission == Android.Content.PM.Permission.Granted)
                 {
                     App.App_Cannot_Run_Because_Read_Permission_Not_Granted = false;                    
                 }
             }
             else { App.App_Cannot_Run_Because_Read_Permission_Not_Granted = false; }
 
-            Android.Content.PM.Permission y3 = AndroidX.Core.Content.ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.WriteExternalStorage);
-            string y2 = y3.ToString(); // will be "Granted" when granted
-            if (y2 != "Granted")
+            Android.Content.PM.Permission writePermission = AndroidX.Core.Content.ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.WriteExternalStorage);
+            if (writePermission != Android.Content.PM.Permission.Granted)
             {
                 App.Write_Permission_Not_Granted = true;
                 AndroidX.Core.App.ActivityCompat.RequestPermissions(this, new[] { Android.Manifest.Permission.WriteExternalStorage }, 1);
 
                 // Re-Check
-                y3 = AndroidX.Core.Content.ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.WriteExternalStorage);
-                y2 = y3.ToString();
-                if (y2 == "Granted")
+                writePermission = AndroidX.Core.Content.ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.WriteExternalStorage);
+                if (writePermission == Android.Content.PM.Permission.Granted)
                 {
                     App.Write_Permission_Not_Granted = false;
                 }
