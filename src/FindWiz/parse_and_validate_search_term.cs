@@ -529,8 +529,8 @@ namespace FindWiz
 
 		public bool check_term_for_stars_and_such(String term_in, bool is_a_phrase)
 		{
-			int star_count_conseq = 0;
-			int question_mark_star_count = 0;
+			int star_count = 0;
+			int question_mark_count = 0;
 			int preceding_non_star_non_space_char_count = 0;
 
 			int prev_slash_loc = -2;
@@ -568,8 +568,8 @@ namespace FindWiz
 				if (term_in.Substring(k, 1) == "*" &&
 				    prev_slash_loc != (k - 1))
 				{
-					star_count_conseq = star_count_conseq + 1;
-					if (star_count_conseq > 1)
+					star_count = star_count + 1;
+					if (star_count > 1)
 					{
 						App.err_message_title = "Term " + term_in;
 						response = "You cannot enter more than one \"*\" in a term.";
@@ -601,8 +601,8 @@ namespace FindWiz
 				if (term_in.Substring(k, 1) == "?" &&
 				    prev_slash_loc != (k - 1))
 				{
-					question_mark_star_count = question_mark_star_count + 1;
-					if (question_mark_star_count > 5)
+					question_mark_count = question_mark_count + 1;
+					if (question_mark_count > 5)
 					{
 						App.err_message_title = "Term " + term_in;
 						response = "You cannot enter more than five \"?\"s in a term.";
