@@ -104,16 +104,16 @@ namespace FindWiz
 		bool Hit_Is_Overlaping()
 		{
 			int i = 0;
-			int temp_end_loc = 0;
-			int temp_end_loc_this_hit = App.last_loc + App.last_lenght - 1;
+			int OS_end_loc = 0;
+			int end_loc_this_hit = App.last_loc + App.last_lenght - 1;
 
 			for (i = 0; i < OS_Start_Positions_count; i++)
 			{
-				temp_end_loc = App.OS_Start_Positions[i] + App.OS_Positions_Lenght[i] - 1;
+				OS_end_loc = App.OS_Start_Positions[i] + App.OS_Positions_Lenght[i] - 1;
 
-				if ((App.last_loc >= App.OS_Start_Positions[i] && App.last_loc <= temp_end_loc) ||
-				    (temp_end_loc_this_hit >= App.OS_Start_Positions[i] && temp_end_loc_this_hit <= temp_end_loc) ||
-				    (App.last_loc < App.OS_Start_Positions[i] && temp_end_loc_this_hit > temp_end_loc))
+				if ((App.last_loc >= App.OS_Start_Positions[i] && App.last_loc <= OS_end_loc) ||
+				    (end_loc_this_hit >= App.OS_Start_Positions[i] && end_loc_this_hit <= OS_end_loc) ||
+				    (App.last_loc < App.OS_Start_Positions[i] && end_loc_this_hit > OS_end_loc))
 				{ return true; }
 			}
 
