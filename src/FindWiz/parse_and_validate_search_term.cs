@@ -8,7 +8,7 @@ namespace FindWiz
 		String response = "";
 
 		bool Hex_Sub_Used = false;
-		int matching_start_locations = 0;
+		int overlapping_locations = 0;
 		int OS_Start_Positions_count;
 
 
@@ -31,12 +31,12 @@ namespace FindWiz
 			{
 				Count_The_Hits_AD_HOC(App.text_global_for_Search);
 
-				if (matching_start_locations > 0)
+				if (overlapping_locations > 0)
 				{
 					App.err_message_title = "Search " + search_term;
 
-					response = "This AD-HOC search term overlaps the positions of the Original search term in " + matching_start_locations.ToString();
-					if (matching_start_locations > 1) { response += " locations. Please type another term."; }
+					response = "This AD-HOC search term overlaps the positions of the Original search term in " + overlapping_locations.ToString();
+					if (overlapping_locations > 1) { response += " locations. Please type another term."; }
 					else { response += " location. Please type another term."; }
 
 					return response;
@@ -58,7 +58,7 @@ namespace FindWiz
 			int text_file_length = 0;
 
 			OS_Start_Positions_count = App.OS_Start_Positions.Count;
-			matching_start_locations = 0;
+			overlapping_locations = 0;
 
 			String text_of_file_to_search = "";
 
@@ -80,7 +80,7 @@ namespace FindWiz
 					App.Number_Of_Hits_In_This_File_AD_HOC = App.Number_Of_Hits_In_This_File_AD_HOC + 1;
 					start_location = App.last_loc + App.last_lenght;
 
-					if (Hit_Is_Overlaping()) { matching_start_locations++; }
+					if (Hit_Is_Overlaping()) { overlapping_locations++; }
 
 					if (start_location > text_file_length)
 					{ reading = false; }
