@@ -23,10 +23,10 @@ namespace FindWiz.Views
 
             App.dont_back_out_of_this_page = true;
 
-            var v1 = AppInfo.VersionString;
-            var v2 = AppInfo.BuildString;
-            v1 = v1 + @"." + v2;
-            Current_Version_Name.Text = v1;
+            var version = AppInfo.VersionString;
+            var build = AppInfo.BuildString;
+            version = version + @"." + build;
+            Current_Version_Name.Text = version;
 
             if (App.Premium_Is_Purchased)
             {
