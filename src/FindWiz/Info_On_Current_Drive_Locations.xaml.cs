@@ -35,12 +35,12 @@ namespace FindWiz
         }
         theCount = theCount.Substring(theCount.Length - 2);
 
-        string theText = "Drive" + theCount;
-        if (Preferences.ContainsKey(theText))
+        string theKey = "Drive" + theCount;
+        if (Preferences.ContainsKey(theKey))
         {
           var stackLayout = new StackLayout();
 
-          string Drive2add = Preferences.Get(theText, "");
+          string Drive2add = Preferences.Get(theKey, "");
 
           var frame = new Frame { BorderColor = Color.FromHex("ee4581"), CornerRadius = 15, BackgroundColor = Color.White, WidthRequest = 380, MinimumWidthRequest = 380 };
 
