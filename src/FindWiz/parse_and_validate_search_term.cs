@@ -8,7 +8,7 @@ namespace FindWiz
 		String response = "";
 
 		bool Hex_Sub_Used = false;
-		int matching_start_locations = 0;
+		int overlapping_locations = 0;
 		int OS_Start_Positions_count;
 
 
@@ -31,12 +31,12 @@ namespace FindWiz
 			{
 				Count_The_Hits_AD_HOC(App.text_global_for_Search);
 
-				if (matching_start_locations > 0)
+				if (overlapping_locations > 0)
 				{
 					App.err_message_title = "Search " + search_term;
 
-					response = "This AD-HOC search term overlaps the positions of the Original search term in " + matching_start_locations.ToString();
-					if (matching_start_locations > 1) { response += " locations. Please type another term."; }
+					response = "This AD-HOC search term overlaps the positions of the Original search term in " + overlapping_locations.ToString();
+					if (overlapping_locations > 1) { response += " locations. Please type another term."; }
 					else { response += " location. Please type another term."; }
 
 					return response;
@@ -58,7 +58,7 @@ namespace FindWiz
 			int text_file_length = 0;
 
 			OS_Start_Positions_count = App.OS_Start_Positions.Count;
-			matching_start_locations = 0;
+			overlapping_locations = 0;
 
 			String text_of_file_to_search = "";
 
@@ -80,7 +80,7 @@ namespace FindWiz
 					App.Number_Of_Hits_In_This_File_AD_HOC = App.Number_Of_Hits_In_This_File_AD_HOC + 1;
 					start_location = App.last_loc + App.last_lenght;
 
-					if (Hit_Is_Overlaping()) { matching_start_locations++; }
+					if (Hit_Is_Overlaping()) { overlapping_locations++; }
 
 					if (start_location > text_file_length)
 					{ reading = false; }
@@ -104,16 +104,16 @@ namespace FindWiz
 		bool Hit_Is_Overlaping()
 		{
 			int i = 0;
-			int temp_end_loc = 0;
-			int temp_end_loc_this_hit = App.last_loc + App.last_lenght - 1;
+			int OS_end_loc = 0;
+			int end_loc_this_hit = App.last_loc + App.last_lenght - 1;
 
 			for (i = 0; i < OS_Start_Positions_count; i++)
 			{
-				temp_end_loc = App.OS_Start_Positions[i] + App.OS_Positions_Lenght[i] - 1;
+				OS_end_loc = App.OS_Start_Positions[i] + App.OS_Positions_Lenght[i] - 1;
 
-				if ((App.last_loc >= App.OS_Start_Positions[i] && App.last_loc <= temp_end_loc) ||
-				    (temp_end_loc_this_hit >= App.OS_Start_Positions[i] && temp_end_loc_this_hit <= temp_end_loc) ||
-				    (App.last_loc < App.OS_Start_Positions[i] && temp_end_loc_this_hit > temp_end_loc))
+				if ((App.last_loc >= App.OS_Start_Positions[i] && App.last_loc <= OS_end_loc) ||
+				    (end_loc_this_hit >= App.OS_Start_Positions[i] && end_loc_this_hit <= OS_end_loc) ||
+				    (App.last_loc < App.OS_Start_Positions[i] && end_loc_this_hit > OS_end_loc))
 				{ return true; }
 			}
 
@@ -529,8 +529,8 @@ namespace FindWiz
 
 		public bool check_term_for_stars_and_such(String term_in, bool is_a_phrase)
 		{
-			int star_count_conseq = 0;
-			int question_mark_star_count = 0;
+			int star_count = 0;
+			int question_mark_count = 0;
 			int preceding_non_star_non_space_char_count = 0;
 
 			int prev_slash_loc = -2;
@@ -568,8 +568,8 @@ namespace FindWiz
 				if (term_in.Substring(k, 1) == "*" &&
 				    prev_slash_loc != (k - 1))
 				{
-					star_count_conseq = star_count_conseq + 1;
-					if (star_count_conseq > 1)
+					star_count = star_count + 1;
+					if (star_count > 1)
 					{
 						App.err_message_title = "Term " + term_in;
 						response = "You cannot enter more than one \"*\" in a term.";
@@ -601,8 +601,8 @@ namespace FindWiz
 				if (term_in.Substring(k, 1) == "?" &&
 				    prev_slash_loc != (k - 1))
 				{
-					question_mark_star_count = question_mark_star_count + 1;
-					if (question_mark_star_count > 5)
+					question_mark_count = question_mark_count + 1;
+					if (question_mark_count > 5)
 					{
 						App.err_message_title = "Term " + term_in;
 						response = "You cannot enter more than five \"?\"s in a term.";
