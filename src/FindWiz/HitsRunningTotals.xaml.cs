@@ -231,16 +231,16 @@ namespace FindWiz
         //  Begin get_next_drive
         private string get_next_drive(int drive_number)
         {
-            string xx = drive_number.ToString();
+            string drive_digits = drive_number.ToString();
 
-            if (xx.Length < 2)
+            if (drive_digits.Length < 2)
             {
-                xx = "0" + xx;
+                drive_digits = "0" + drive_digits;
             }
 
-            xx = xx.Substring(xx.Length - 2, 2);
+            drive_digits = drive_digits.Substring(drive_digits.Length - 2, 2);
 
-            string next_drive = "Drive" + xx;
+            string next_drive = "Drive" + drive_digits;
            
             if(Xamarin.Essentials.Preferences.ContainsKey(next_drive))
             {
@@ -944,7 +944,7 @@ namespace FindWiz
                 next_folder_to_explode = folder_index + 1;
             }
 
-            int x;
+            int hit_index;
 
             string file_desc;
 
@@ -1205,9 +1205,9 @@ namespace FindWiz
 
                                 App.Hit_Files_Info.Add(fl2);
 
-                                x = App.Hit_Files_Info.Count - 1;
+                                hit_index = App.Hit_Files_Info.Count - 1;
 
-                                Row_count = Add_a_row(Row_count, 0, file_desc, x);
+                                Row_count = Add_a_row(Row_count, 0, file_desc, hit_index);
 
                                 Hits_Found = Hits_Found + 1;
                                 Large_File_Notice.IsVisible = false;
@@ -1654,18 +1654,18 @@ namespace FindWiz
 
             
 
-            string temp1;
+            string file_name;
 
             if (last_slash > 0)
             {
-                temp1 = description.Substring((last_slash + 1), (description.Length - last_slash - 1));
+                file_name = description.Substring((last_slash + 1), (description.Length - last_slash - 1));
             }
             else
             {
-                temp1 = description;
+                file_name = description;
             }
 
-            return temp1;
+            return file_name;
 
         }
 
@@ -1689,35 +1689,35 @@ namespace FindWiz
                 return;
             }
 
-            string s1 = (((Label)sender).StyleId);
+            string hit_id = (((Label)sender).StyleId);
 
-            int first_semi = s1.IndexOf(";", 0);
+            int first_semi = hit_id.IndexOf(";", 0);
 
-            int second_semi = s1.IndexOf(";", first_semi + 1);
+            int second_semi = hit_id.IndexOf(";", first_semi + 1);
 
-            int third_semi = s1.IndexOf(";", second_semi + 1);
+            int third_semi = hit_id.IndexOf(";", second_semi + 1);
 
-            int folder_index = Convert.ToInt32(s1.Substring(0, first_semi));
+            int folder_index = Convert.ToInt32(hit_id.Substring(0, first_semi));
 
-            App.Number_Of_Hits_In_This_File = Convert.ToInt32(s1.Substring(first_semi + 1, second_semi - first_semi - 1));//global
+            App.Number_Of_Hits_In_This_File = Convert.ToInt32(hit_id.Substring(first_semi + 1, second_semi - first_semi - 1));//global
 
 
             App.Number_Of_Hits_In_This_File_OS = App.Number_Of_Hits_In_This_File;
 
             App.hit_just_found_in_file_name_YorN = "";//reset
 
-            App.hit_just_found_in_file_name_YorN = s1.Substring(third_semi + 1, 1);//Global
+            App.hit_just_found_in_file_name_YorN = hit_id.Substring(third_semi + 1, 1);//Global
 
-            string x = retrieve_folder_path(folder_index);
+            string hit_file_path = retrieve_folder_path(folder_index);
 
-            App.File_Path_For_Scanning = x;
+            App.File_Path_For_Scanning = hit_file_path;
 
 
 
 
             //#########
 
-            App.Last_Search_Term_Used =  s1.Substring(second_semi + 1, third_semi - second_semi-1);//Global
+            App.Last_Search_Term_Used =  hit_id.Substring(second_semi + 1, third_semi - second_semi-1);//Global
 
             App.Last_Search_Term_Used_OS = App.Last_Search_Term_Used;//Global: Saved for later use
 
@@ -1735,7 +1735,7 @@ namespace FindWiz
 
 
 
-            FileInfo file_inf = new FileInfo(x);
+            FileInfo file_inf = new FileInfo(hit_file_path);
 
             long fsize = file_inf.Length;
 
@@ -2917,7 +2917,7 @@ GemBox.Document.ElementType.TextBox).Reverse();
             int j;
             byte name_hex;
 
-            string temp = "";
+            string ppt_text = "";
 
             for (j = 0; j < lenght - 8; j++)
             {
@@ -2933,7 +2933,7 @@ GemBox.Document.ElementType.TextBox).Reverse();
                         byte_index = j + 6;
                         b2 = raw_data[byte_index];//pick up the string
 
-                        temp = temp + " ";
+                        ppt_text = ppt_text + " ";
 
                         while (((b2 >= 32) && (b2 <= 126)) || (b2 == 13 || b2 == 10))// 'We read until a non-ascii char occurs
                         {
@@ -2947,7 +2947,7 @@ GemBox.Document.ElementType.TextBox).Reverse();
                             }
 
 
-                            temp = temp + ((char)b2).ToString();
+                            ppt_text = ppt_text + ((char)b2).ToString();
 
                             byte_index = byte_index + 2;
                             b2 = raw_data[byte_index];
@@ -2960,7 +2960,7 @@ GemBox.Document.ElementType.TextBox).Reverse();
             }
 
 
-            return temp;
+            return ppt_text;
 
         }
         //End New
