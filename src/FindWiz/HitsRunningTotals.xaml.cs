@@ -629,12 +629,11 @@ namespace FindWiz
 
 
 
-                string answer = string.Format("{0:D2}h:{1:D2}m:{2:D2}s",
+                finish_time = string.Format("{0:D2}h:{1:D2}m:{2:D2}s",
                                 time.Hours,
                                 time.Minutes,
                                 time.Seconds);
 
-                finish_time = answer;
                 Time_Duration_label.Text = "Search time:\n" + finish_time;
                 Time_Duration_label.IsVisible = true;
 
@@ -1166,9 +1165,7 @@ namespace FindWiz
                             {
                                 extension = file_desc.Substring(last_dot + 1, file_desc.Length - (last_dot + 1));
 
-                                object temp = extension.ToLower();
-                            
-                                if (App.Selected_File_Types.BinarySearch(temp) >= 0)
+                                if (App.Selected_File_Types.BinarySearch(extension.ToLower()) >= 0)
                                 { 
                                     is_an_approved_type = true;
                                 }
@@ -1638,9 +1635,7 @@ namespace FindWiz
         private string Abreviate_File_Lenght(string description, string file_extension)
         {
 
-            string new_desc = description.Substring(0, App.hit_context_lenght - file_extension.Length - 20) + " (cont'd)." + file_extension;
-
-            return new_desc;
+            return description.Substring(0, App.hit_context_lenght - file_extension.Length - 20) + " (cont'd)." + file_extension;
         }
         //End Abreviate_File_Lenght
         //********************
@@ -2159,14 +2154,12 @@ namespace FindWiz
 
 
                 //-------------
-                string temp_context_before = context_before.Replace('\n', ' ').Replace('\r', ' ');
-                context_before = temp_context_before;
+                context_before = context_before.Replace('\n', ' ').Replace('\r', ' ');
 
 
 
                 //-------------
-                string temp_context_after = context_after.Replace('\n', ' ').Replace('\r', ' ');
-                context_after = temp_context_after;
+                context_after = context_after.Replace('\n', ' ').Replace('\r', ' ');
 
 
 
@@ -2495,9 +2488,7 @@ namespace FindWiz
                                 {
                                     try
                                     {
-                                        string zerp = data.GetValue(i).ToString();
-
-                                        temp_text = temp_text + zerp + " ";
+                                        temp_text = temp_text + data.GetValue(i).ToString() + " ";
                                     }
                                     catch
                                     {
@@ -3200,9 +3191,7 @@ GemBox.Document.ElementType.TextBox).Reverse();
             int loc2 = raw_cell.IndexOf(">", loc1 + 1) + 1;
             int loc3 = raw_cell.IndexOf("</text", loc2 + 1) - 1;
 
-            string desire_text = raw_cell.Substring(loc2, loc3 - loc2 + 1);
-
-            return desire_text;
+            return raw_cell.Substring(loc2, loc3 - loc2 + 1);
 
         }
         //End extract_ods_cell_text
