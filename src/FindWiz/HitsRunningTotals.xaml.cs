@@ -2545,11 +2545,11 @@ GemBox.Document.ElementType.TextBox).Reverse();
     textBox.Parent as GemBox.Document.Paragraph;
 
                     int textBoxContentIndex =
-((GemBox.Document.Block)textBoxContentParagraph)
+textBoxContentParagraph
 .ParentCollection.IndexOf(textBoxContentParagraph) + 1;
 
                     foreach (GemBox.Document.Block block in textBox.Blocks.Reverse())
-                        ((GemBox.Document.Block)textBoxContentParagraph)
+                        textBoxContentParagraph
                             .ParentCollection.Insert(textBoxContentIndex, block.Clone(true));
 
 
