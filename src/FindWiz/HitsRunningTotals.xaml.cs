@@ -1590,10 +1590,10 @@ namespace FindWiz
                                 now.Second);
 
 
-            string space = "       Trace time: " + answer;
+            string trace_time = "       Trace time: " + answer;
 
 
-            Console.WriteLine(">>>> FUNCTION RUNNING: " + trace_point + space + "\n");
+            Console.WriteLine(">>>> FUNCTION RUNNING: " + trace_point + trace_time + "\n");
 
 
         }
@@ -2313,10 +2313,10 @@ namespace FindWiz
             fname_hit_string = file_desc.Substring(sel_one_hit_loc, sel_one_hit_length);
 
 
-            int hit2_loc = sel_one_hit_loc + sel_one_hit_length;
-            int remaining_lenght = file_desc.Length - hit2_loc;
+            int hit_ends_at = sel_one_hit_loc + sel_one_hit_length;
+            int remaining_lenght = file_desc.Length - hit_ends_at;
 
-            fname_context_after = file_desc.Substring(hit2_loc, remaining_lenght);
+            fname_context_after = file_desc.Substring(hit_ends_at, remaining_lenght);
 
 
         }
