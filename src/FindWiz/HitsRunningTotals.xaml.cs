@@ -231,16 +231,16 @@ namespace FindWiz
         //  Begin get_next_drive
         private string get_next_drive(int drive_number)
         {
-            string xx = drive_number.ToString();
+            string drive_digits = drive_number.ToString();
 
-            if (xx.Length < 2)
+            if (drive_digits.Length < 2)
             {
-                xx = "0" + xx;
+                drive_digits = "0" + drive_digits;
             }
 
-            xx = xx.Substring(xx.Length - 2, 2);
+            drive_digits = drive_digits.Substring(drive_digits.Length - 2, 2);
 
-            string next_drive = "Drive" + xx;
+            string next_drive = "Drive" + drive_digits;
            
             if(Xamarin.Essentials.Preferences.ContainsKey(next_drive))
             {
@@ -629,12 +629,11 @@ namespace FindWiz
 
 
 
-                string answer = string.Format("{0:D2}h:{1:D2}m:{2:D2}s",
+                finish_time = string.Format("{0:D2}h:{1:D2}m:{2:D2}s",
                                 time.Hours,
                                 time.Minutes,
                                 time.Seconds);
 
-                finish_time = answer;
                 Time_Duration_label.Text = "Search time:\n" + finish_time;
                 Time_Duration_label.IsVisible = true;
 
@@ -944,7 +943,7 @@ namespace FindWiz
                 next_folder_to_explode = folder_index + 1;
             }
 
-            int x;
+            int hit_index;
 
             string file_desc;
 
@@ -1166,9 +1165,7 @@ namespace FindWiz
                             {
                                 extension = file_desc.Substring(last_dot + 1, file_desc.Length - (last_dot + 1));
 
-                                object temp = extension.ToLower();
-                            
-                                if (App.Selected_File_Types.BinarySearch(temp) >= 0)
+                                if (App.Selected_File_Types.BinarySearch(extension.ToLower()) >= 0)
                                 { 
                                     is_an_approved_type = true;
                                 }
@@ -1205,9 +1202,9 @@ namespace FindWiz
 
                                 App.Hit_Files_Info.Add(fl2);
 
-                                x = App.Hit_Files_Info.Count - 1;
+                                hit_index = App.Hit_Files_Info.Count - 1;
 
-                                Row_count = Add_a_row(Row_count, 0, file_desc, x);
+                                Row_count = Add_a_row(Row_count, 0, file_desc, hit_index);
 
                                 Hits_Found = Hits_Found + 1;
                                 Large_File_Notice.IsVisible = false;
@@ -1593,10 +1590,10 @@ namespace FindWiz
                                 now.Second);
 
 
-            string space = "       Trace time: " + answer;
+            string trace_time = "       Trace time: " + answer;
 
 
-            Console.WriteLine(">>>> FUNCTION RUNNING: " + trace_point + space + "\n");
+            Console.WriteLine(">>>> FUNCTION RUNNING: " + trace_point + trace_time + "\n");
 
 
         }
@@ -1638,9 +1635,7 @@ namespace FindWiz
         private string Abreviate_File_Lenght(string description, string file_extension)
         {
 
-            string new_desc = description.Substring(0, App.hit_context_lenght - file_extension.Length - 20) + " (cont'd)." + file_extension;
-
-            return new_desc;
+            return description.Substring(0, App.hit_context_lenght - file_extension.Length - 20) + " (cont'd)." + file_extension;
         }
         //End Abreviate_File_Lenght
         //********************
@@ -1654,18 +1649,18 @@ namespace FindWiz
 
             
 
-            string temp1;
+            string file_name;
 
             if (last_slash > 0)
             {
-                temp1 = description.Substring((last_slash + 1), (description.Length - last_slash - 1));
+                file_name = description.Substring((last_slash + 1), (description.Length - last_slash - 1));
             }
             else
             {
-                temp1 = description;
+                file_name = description;
             }
 
-            return temp1;
+            return file_name;
 
         }
 
@@ -1689,35 +1684,35 @@ namespace FindWiz
                 return;
             }
 
-            string s1 = (((Label)sender).StyleId);
+            string hit_id = (((Label)sender).StyleId);
 
-            int first_semi = s1.IndexOf(";", 0);
+            int first_semi = hit_id.IndexOf(";", 0);
 
-            int second_semi = s1.IndexOf(";", first_semi + 1);
+            int second_semi = hit_id.IndexOf(";", first_semi + 1);
 
-            int third_semi = s1.IndexOf(";", second_semi + 1);
+            int third_semi = hit_id.IndexOf(";", second_semi + 1);
 
-            int folder_index = Convert.ToInt32(s1.Substring(0, first_semi));
+            int folder_index = Convert.ToInt32(hit_id.Substring(0, first_semi));
 
-            App.Number_Of_Hits_In_This_File = Convert.ToInt32(s1.Substring(first_semi + 1, second_semi - first_semi - 1));//global
+            App.Number_Of_Hits_In_This_File = Convert.ToInt32(hit_id.Substring(first_semi + 1, second_semi - first_semi - 1));//global
 
 
             App.Number_Of_Hits_In_This_File_OS = App.Number_Of_Hits_In_This_File;
 
             App.hit_just_found_in_file_name_YorN = "";//reset
 
-            App.hit_just_found_in_file_name_YorN = s1.Substring(third_semi + 1, 1);//Global
+            App.hit_just_found_in_file_name_YorN = hit_id.Substring(third_semi + 1, 1);//Global
 
-            string x = retrieve_folder_path(folder_index);
+            string hit_file_path = retrieve_folder_path(folder_index);
 
-            App.File_Path_For_Scanning = x;
+            App.File_Path_For_Scanning = hit_file_path;
 
 
 
 
             //#########
 
-            App.Last_Search_Term_Used =  s1.Substring(second_semi + 1, third_semi - second_semi-1);//Global
+            App.Last_Search_Term_Used =  hit_id.Substring(second_semi + 1, third_semi - second_semi-1);//Global
 
             App.Last_Search_Term_Used_OS = App.Last_Search_Term_Used;//Global: Saved for later use
 
@@ -1735,7 +1730,7 @@ namespace FindWiz
 
 
 
-            FileInfo file_inf = new FileInfo(x);
+            FileInfo file_inf = new FileInfo(hit_file_path);
 
             long fsize = file_inf.Length;
 
@@ -2159,14 +2154,12 @@ namespace FindWiz
 
 
                 //-------------
-                string temp_context_before = context_before.Replace('\n', ' ').Replace('\r', ' ');
-                context_before = temp_context_before;
+                context_before = context_before.Replace('\n', ' ').Replace('\r', ' ');
 
 
 
                 //-------------
-                string temp_context_after = context_after.Replace('\n', ' ').Replace('\r', ' ');
-                context_after = temp_context_after;
+                context_after = context_after.Replace('\n', ' ').Replace('\r', ' ');
 
 
 
@@ -2320,10 +2313,10 @@ namespace FindWiz
             fname_hit_string = file_desc.Substring(sel_one_hit_loc, sel_one_hit_length);
 
 
-            int hit2_loc = sel_one_hit_loc + sel_one_hit_length;
-            int remaining_lenght = file_desc.Length - hit2_loc;
+            int hit_ends_at = sel_one_hit_loc + sel_one_hit_length;
+            int remaining_lenght = file_desc.Length - hit_ends_at;
 
-            fname_context_after = file_desc.Substring(hit2_loc, remaining_lenght);
+            fname_context_after = file_desc.Substring(hit_ends_at, remaining_lenght);
 
 
         }
@@ -2495,9 +2488,7 @@ namespace FindWiz
                                 {
                                     try
                                     {
-                                        string zerp = data.GetValue(i).ToString();
-
-                                        temp_text = temp_text + zerp + " ";
+                                        temp_text = temp_text + data.GetValue(i).ToString() + " ";
                                     }
                                     catch
                                     {
@@ -2554,11 +2545,11 @@ GemBox.Document.ElementType.TextBox).Reverse();
     textBox.Parent as GemBox.Document.Paragraph;
 
                     int textBoxContentIndex =
-((GemBox.Document.Block)textBoxContentParagraph)
+textBoxContentParagraph
 .ParentCollection.IndexOf(textBoxContentParagraph) + 1;
 
                     foreach (GemBox.Document.Block block in textBox.Blocks.Reverse())
-                        ((GemBox.Document.Block)textBoxContentParagraph)
+                        textBoxContentParagraph
                             .ParentCollection.Insert(textBoxContentIndex, block.Clone(true));
 
 
@@ -2917,7 +2908,7 @@ GemBox.Document.ElementType.TextBox).Reverse();
             int j;
             byte name_hex;
 
-            string temp = "";
+            string ppt_text = "";
 
             for (j = 0; j < lenght - 8; j++)
             {
@@ -2933,7 +2924,7 @@ GemBox.Document.ElementType.TextBox).Reverse();
                         byte_index = j + 6;
                         b2 = raw_data[byte_index];//pick up the string
 
-                        temp = temp + " ";
+                        ppt_text = ppt_text + " ";
 
                         while (((b2 >= 32) && (b2 <= 126)) || (b2 == 13 || b2 == 10))// 'We read until a non-ascii char occurs
                         {
@@ -2947,7 +2938,7 @@ GemBox.Document.ElementType.TextBox).Reverse();
                             }
 
 
-                            temp = temp + ((char)b2).ToString();
+                            ppt_text = ppt_text + ((char)b2).ToString();
 
                             byte_index = byte_index + 2;
                             b2 = raw_data[byte_index];
@@ -2960,7 +2951,7 @@ GemBox.Document.ElementType.TextBox).Reverse();
             }
 
 
-            return temp;
+            return ppt_text;
 
         }
         //End New
@@ -3200,9 +3191,7 @@ GemBox.Document.ElementType.TextBox).Reverse();
             int loc2 = raw_cell.IndexOf(">", loc1 + 1) + 1;
             int loc3 = raw_cell.IndexOf("</text", loc2 + 1) - 1;
 
-            string desire_text = raw_cell.Substring(loc2, loc3 - loc2 + 1);
-
-            return desire_text;
+            return raw_cell.Substring(loc2, loc3 - loc2 + 1);
 
         }
         //End extract_ods_cell_text
