@@ -1024,11 +1024,11 @@ namespace FindWiz
             View View_to_scroll_to = GetView(0, Scroll_To_Row_Global);
             if (Scroll_To_Start)
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.Start, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.Start, false);
             }
             else
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.End, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.End, false);
             }
 
         }
@@ -1055,11 +1055,11 @@ namespace FindWiz
             View View_to_scroll_to = GetView(0, Scroll_To_Row_Global);
             if (Scroll_To_Start)
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.Start, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.Start, false);
             }
             else
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.End, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.End, false);
             }
         }
 
@@ -1441,11 +1441,11 @@ namespace FindWiz
             View View_to_scroll_to = GetView(0, Scroll_To_Row_Global);
             if (Scroll_To_Start)
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.Start, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.Start, false);
             }
             else
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.End, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.End, false);
             }
             UserDialogs.Instance.HideLoading();
 
@@ -1507,11 +1507,11 @@ namespace FindWiz
             View View_to_scroll_to = GetView(0, Scroll_To_Row_Global);
             if (Scroll_To_Start)
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.Start, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.Start, false);
             }
             else
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.End, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.End, false);
             }
 
             wrap_backward = false;   //Doing this toggle stops it from skipping Hit #0 when you look backwards after wrap_forward.
@@ -1582,11 +1582,11 @@ namespace FindWiz
             View View_to_scroll_to = GetView(0, Scroll_To_Row_Global);
             if (Scroll_To_Start)
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.Start, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.Start, false);
             }
             else
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.End, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.End, false);
             }
 
             going_backwards = false;   //Doing this toggle stops it from skipping Hit #0 when you look backwards after wrap_forward.
@@ -1621,11 +1621,11 @@ namespace FindWiz
             View View_to_scroll_to = GetView(0, Scroll_To_Row_Global);
             if (Scroll_To_Start)
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.Start, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.Start, false);
             }
             else
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.End, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.End, false);
             }
 
         }
@@ -1779,11 +1779,11 @@ namespace FindWiz
             View View_to_scroll_to = GetView(0, Scroll_To_Row_Global);
             if (Scroll_To_Start)
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.Start, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.Start, false);
             }
             else
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.End, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.End, false);
             }
 
         }
