@@ -309,7 +309,7 @@ namespace FindWiz
             int start_of_the_row_text_in_the_entire_file;
             int row_len;
             int Hit_Idx_Size_Of_Row;
-            int ii1 ;
+            int delimiter_index ;
 
             if (exists_in_an_existing_row)
             {
@@ -324,7 +324,7 @@ namespace FindWiz
                 row_len = text_of_a_row.Length;
 
                 FormattedString Fmttd_string = new FormattedString();
-                ii1 = 0;
+                delimiter_index = 0;
 
                 bool wrote_a_hit = false;
 
@@ -338,8 +338,8 @@ namespace FindWiz
                     {
                         wrote_a_hit = true;
 
-                        Hit_Idx_Size_Of_Row = element.Hit_Row_Index - ii1;
-                        Fmttd_string.Spans.Add(new Span { Text = text_of_a_row.Substring(ii1, Hit_Idx_Size_Of_Row),
+                        Hit_Idx_Size_Of_Row = element.Hit_Row_Index - delimiter_index;
+                        Fmttd_string.Spans.Add(new Span { Text = text_of_a_row.Substring(delimiter_index, Hit_Idx_Size_Of_Row),
                            BackgroundColor = Color.White, ForegroundColor = Color.Black, FontSize = 17, FontAttributes = FontAttributes.Italic});
 
                         if (element.Hit_Number == Current_Hit_Number_Global)
@@ -399,8 +399,8 @@ namespace FindWiz
                             }
                         }
 
-                        ii1 = element.Hit_Row_Index + element.Hit_Lenght;
-                        LastTextBeforeFormatting = text_of_a_row.Substring(ii1, text_of_a_row.Length - ii1);
+                        delimiter_index = element.Hit_Row_Index + element.Hit_Lenght;
+                        LastTextBeforeFormatting = text_of_a_row.Substring(delimiter_index, text_of_a_row.Length - delimiter_index);
 
                         if (element.Hit_Number == Current_Hit_Number_Global)
                         {
@@ -1233,10 +1233,10 @@ namespace FindWiz
                         once = true;
                     }
                     wrote_a_hit = true;
-                    int xdelete_len = element.Hit_Row_Index - delimiter_index;
+                    int Hit_Idx_Size_Of_Row = element.Hit_Row_Index - delimiter_index;
                     Fmst_string.Spans.Add(new Span
                     {
-                        Text = text_of_a_row.Substring(delimiter_index, xdelete_len),
+                        Text = text_of_a_row.Substring(delimiter_index, Hit_Idx_Size_Of_Row),
                         BackgroundColor = Color.White,
                         ForegroundColor = Color.Black, FontSize = 17, FontAttributes = FontAttributes.Italic
                     });
