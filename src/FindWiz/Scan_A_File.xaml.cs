@@ -742,7 +742,7 @@ namespace FindWiz
             {
                 if (display_message_for_doc == "You cannot type more than one contiguous double quote in a Search Term:")
                 {
-                    int hh = App.special_i;
+                    int quote_idx = App.special_i;
 
                     FormattedString pst_format = new FormattedString();
                     pst_format.Spans.Add(new Span
@@ -751,15 +751,15 @@ namespace FindWiz
                     });
 
                     pst_format.Spans.Add(new Span
-                    { Text = App.AD_HOC_Search_Term.Substring(0, hh),
+                    { Text = App.AD_HOC_Search_Term.Substring(0, quote_idx),
                         BackgroundColor = Color.White, ForegroundColor = Color.Black, FontSize = 20, FontAttributes = FontAttributes.Italic
                     });
                     pst_format.Spans.Add(new Span
-                    { Text = App.AD_HOC_Search_Term.Substring(hh, 1),
+                    { Text = App.AD_HOC_Search_Term.Substring(quote_idx, 1),
                         BackgroundColor = Color.Red, ForegroundColor = Color.White, FontSize = 20, FontAttributes = FontAttributes.Italic
                     });
                     pst_format.Spans.Add(new Span
-                    { Text = App.AD_HOC_Search_Term.Substring(hh + 1, App.AD_HOC_Search_Term.Length - hh - 1),
+                    { Text = App.AD_HOC_Search_Term.Substring(quote_idx + 1, App.AD_HOC_Search_Term.Length - quote_idx - 1),
                         BackgroundColor = Color.White, ForegroundColor = Color.Black, FontSize = 20, FontAttributes = FontAttributes.Italic
                     });
 
@@ -975,17 +975,17 @@ namespace FindWiz
 
                         if (pos_save > current_position)
                         {
-                            int puu = current_position;
+                            int previous_position = current_position;
                             current_position = pos_save;
                             if (OS_Turn)
                             {
-                                next_search_start_index = puu;
+                                next_search_start_index = previous_position;
                                 Ad_hoc_end = next_search_start_index;
                                 OS_Turn = false;
                             }
                             else
                             {
-                                next_search_start_index = puu;
+                                next_search_start_index = previous_position;
                                 OS_end = next_search_start_index;
                                 OS_Turn = true;
                             }
@@ -1876,7 +1876,7 @@ namespace FindWiz
             {
                 if (display_message_for_doc == "You cannot type more than one contiguous double quote in a Search Term:")
                 {
-                    int hh = App.special_i;
+                    int quote_idx = App.special_i;
 
                     FormattedString pst_format = new FormattedString();
                     pst_format.Spans.Add(new Span
@@ -1885,15 +1885,15 @@ namespace FindWiz
                     });
 
                     pst_format.Spans.Add(new Span
-                    { Text = App.AD_HOC_Search_Term.Substring(0, hh),
+                    { Text = App.AD_HOC_Search_Term.Substring(0, quote_idx),
                         BackgroundColor = Color.White, ForegroundColor = Color.Black, FontSize = 20, FontAttributes = FontAttributes.Italic
                     });
                     pst_format.Spans.Add(new Span
-                    { Text = App.AD_HOC_Search_Term.Substring(hh, 1),
+                    { Text = App.AD_HOC_Search_Term.Substring(quote_idx, 1),
                         BackgroundColor = Color.Red, ForegroundColor = Color.White, FontSize = 20, FontAttributes = FontAttributes.Italic
                     });
                     pst_format.Spans.Add(new Span
-                    { Text = App.AD_HOC_Search_Term.Substring(hh + 1, App.AD_HOC_Search_Term.Length - hh - 1),
+                    { Text = App.AD_HOC_Search_Term.Substring(quote_idx + 1, App.AD_HOC_Search_Term.Length - quote_idx - 1),
                         BackgroundColor = Color.White, ForegroundColor = Color.Black, FontSize = 20, FontAttributes = FontAttributes.Italic
                     });
 
