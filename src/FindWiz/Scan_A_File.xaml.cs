@@ -1319,16 +1319,16 @@ namespace FindWiz
         {
             if (App.Trace_Functions) { Console.WriteLine(">>>>FUNCTION RUNNING: Locate_Previous_Hit\n"); }
 
-            Hits_Sequence next_Hit = (Hits_Sequence)Hits_in_current_file[Current_Hit_Number_Global - 1];  //Note this is a decrement
+            Hits_Sequence previous_Hit = (Hits_Sequence)Hits_in_current_file[Current_Hit_Number_Global - 1];  //Note this is a decrement
             hit_found = true;
             if (App.AD_HOC_Mode)
             {
-                if (navigate_toggle_status == 2 && next_Hit.This_Is_An_ADHOC_HIT)
+                if (navigate_toggle_status == 2 && previous_Hit.This_Is_An_ADHOC_HIT)
                 {
                     hit_found = false;
                     return false;
                 }
-                if (navigate_toggle_status == 3 && !next_Hit.This_Is_An_ADHOC_HIT)
+                if (navigate_toggle_status == 3 && !previous_Hit.This_Is_An_ADHOC_HIT)
                 {
                     hit_found = false;
                     return false;
@@ -1337,16 +1337,16 @@ namespace FindWiz
 
             Erase_Previous_Row_Highlight();
 
-            existing_row_global = next_Hit.Row_Number;
+            existing_row_global = previous_Hit.Row_Number;
 
-            existing_row_start_index = next_Hit.Hit_Row_Start_Index;
-            existing_row_end_index = next_Hit.Hit_Row_End_Index;
+            existing_row_start_index = previous_Hit.Hit_Row_Start_Index;
+            existing_row_end_index = previous_Hit.Hit_Row_End_Index;
 
-            App.last_lenght = next_Hit.Hit_Lenght;
+            App.last_lenght = previous_Hit.Hit_Lenght;
 
             is_already_displayed = true;
             exists_in_an_existing_row = true;
-            Current_Hit_Number_Global = next_Hit.Hit_Number;
+            Current_Hit_Number_Global = previous_Hit.Hit_Number;
 
 
             return true;
