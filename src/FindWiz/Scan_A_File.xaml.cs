@@ -1072,7 +1072,7 @@ namespace FindWiz
             percent = ( Convert.ToDouble( hit_LOCATION_IN_FILE) /
                     Convert.ToDouble ( App.File_Contents_For_Scanning.Length) );
 
-            int thousandth = Convert.ToInt32(Math.Floor((hit_number / number_of_hits) * slider_height));
+            int slider_pos = Convert.ToInt32(Math.Floor((hit_number / number_of_hits) * slider_height));
 
             int Pct = Convert.ToInt32(Math.Floor(percent * 100));
 
@@ -1087,7 +1087,7 @@ namespace FindWiz
 
             Hit_Heading3.FormattedText = Heading3_format;
 
-            Slider_y = thousandth;
+            Slider_y = slider_pos;
             Vertical_Slider_canvasView.InvalidateSurface();
 
         }
@@ -1751,15 +1751,15 @@ namespace FindWiz
 
             set_navigation_to_both();
 
-            position_to_a_hit_from_a_thousandth(Slider_y);
+            position_to_a_hit_from_a_slider_pos(Slider_y);
 
             Vertical_Slider_canvasView.InvalidateSurface();
                
         }
 
-        private void position_to_a_hit_from_a_thousandth(int thousandth)
+        private void position_to_a_hit_from_a_slider_pos(int slider_pos)
         {
-            int hit_number_pos = Number_Of_Hits_In_This_File * thousandth / slider_height;
+            int hit_number_pos = Number_Of_Hits_In_This_File * slider_pos / slider_height;
 
             set_navigation_to_both();
 
