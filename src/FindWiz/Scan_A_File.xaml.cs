@@ -71,7 +71,7 @@ namespace FindWiz
         string Terms_Heading;
         int navigate_toggle_status;
         bool hit_found;
-        string B5blanks;
+        string B30blanks;
 
 
         public Scan_A_File()
@@ -87,7 +87,7 @@ namespace FindWiz
             OS_Turn = true;
             Terms_Heading = "";
             navigate_toggle_status = 1;
-            B5blanks = "                              ";
+            B30blanks = "                              ";
 
             InitializeComponent();
 
@@ -320,7 +320,7 @@ namespace FindWiz
                     row_len = App.File_Contents_For_Scanning.Length - existing_row_start_index;
                 }
                 text_of_a_row = App.File_Contents_Verbatim.Substring(existing_row_start_index, row_len);
-                text_of_a_row = text_of_a_row + B5blanks;
+                text_of_a_row = text_of_a_row + B30blanks;
                 row_len = text_of_a_row.Length;
 
                 FormattedString Fmttd_string = new FormattedString();
@@ -459,7 +459,7 @@ namespace FindWiz
 
                 text_of_a_row = Get_next_chunk_of_text(idx_global);
 
-                text_of_a_row = text_of_a_row + B5blanks;
+                text_of_a_row = text_of_a_row + B30blanks;
 
                 Hits_Sequence next_Hit = new Hits_Sequence();
                 next_Hit.Row_Cumulative_Text_Start = cummulative_text_loaded_to_the_grid;
@@ -1226,7 +1226,7 @@ namespace FindWiz
                             row_len = App.File_Contents_For_Scanning.Length - element.Hit_Row_Start_Index;
                         }
                         text_of_a_row = App.File_Contents_Verbatim.Substring(element.Hit_Row_Start_Index, row_len) ;
-                        text_of_a_row = text_of_a_row + B5blanks;
+                        text_of_a_row = text_of_a_row + B30blanks;
                         row_len = text_of_a_row.Length;
 
 
