@@ -277,13 +277,13 @@ namespace FindWiz
 
             Hits_Sequence next_Hit = new Hits_Sequence();
 
-            bool Initialized = false;
+            bool first_hit = false;
             if (Hits_in_current_file.Count == 0)
             {
-                Initialized = true;
+                first_hit = true;
             }
 
-            if (Initialized == true)
+            if (first_hit == true)
             {
                 if (loc_global <= 500)
                 {
