@@ -1099,9 +1099,7 @@ namespace FindWiz
             is_already_displayed = false;
 
             existing_row_global = 0;
-            bool is_already_in_an_existing_row = false;
-
-            exists_in_an_existing_row = is_already_in_an_existing_row;
+            exists_in_an_existing_row = false;
 
             foreach (Hits_Sequence element in Hits_in_current_file)
             {
@@ -1113,8 +1111,7 @@ namespace FindWiz
                     existing_row_start_index = element.Hit_Row_Start_Index;
                     existing_row_end_index = element.Hit_Row_End_Index;
                     is_already_displayed = true;
-                    is_already_in_an_existing_row = true;
-                    exists_in_an_existing_row = is_already_in_an_existing_row;
+                    exists_in_an_existing_row = true;
                     Current_Hit_Number_Global = element.Hit_Number;
                     App.last_lenght = element.Hit_Lenght;
 
@@ -1140,8 +1137,7 @@ namespace FindWiz
                     existing_row_start_index = element.Hit_Row_Start_Index;
                     existing_row_end_index = element.Hit_Row_End_Index;
                     is_already_displayed = false;
-                    is_already_in_an_existing_row = true;
-                    exists_in_an_existing_row = is_already_in_an_existing_row;
+                    exists_in_an_existing_row = true;
 
                     Hits_Sequence next_Hit = new Hits_Sequence();
                     next_Hit.Row_Number = existing_row_global;
@@ -2177,8 +2173,7 @@ namespace FindWiz
             existing_row_end_index = 0;
             is_already_displayed = false;
             Current_Hit_Number_Global = 0;
-            bool is_already_in_an_existing_row = false;
-            exists_in_an_existing_row = is_already_in_an_existing_row;
+            exists_in_an_existing_row = false;
             current_hit_start_text = 0;
             pos_offset = 200;
             last_row_formatted = 0;
