@@ -275,8 +275,6 @@ namespace FindWiz
         {
             if (App.Trace_Functions) { Console.WriteLine(">>>>FUNCTION RUNNING: load_A_Hit_to_the_Grid\n"); }
 
-            Hits_Sequence next_Hit = new Hits_Sequence();
-
             bool first_hit = false;
             if (Hits_in_current_file.Count == 0)
             {
