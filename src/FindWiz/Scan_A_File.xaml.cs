@@ -425,7 +425,7 @@ namespace FindWiz
 
                     {
                         ((Label)(Text_grid.Children.ElementAt(existing_row_global))).FormattedText = Fmttd_string;
-                        ((Label)(Text_grid.Children.ElementAt(existing_row_global))).BackgroundColor = Color.White;
+                        Text_grid.Children.ElementAt(existing_row_global).BackgroundColor = Color.White;
                     }
 
                     FormattedString Heading_format = new FormattedString();
@@ -1266,7 +1266,7 @@ namespace FindWiz
 
                 ((Label)(Text_grid.Children.ElementAt(last_row_formatted))).FormattedText =   Fmst_string;
                 
-                ((Label)(Text_grid.Children.ElementAt(last_row_formatted))).BackgroundColor = Color.White;
+                Text_grid.Children.ElementAt(last_row_formatted).BackgroundColor = Color.White;
             }
         }
 
