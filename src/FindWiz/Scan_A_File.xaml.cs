@@ -71,7 +71,7 @@ namespace FindWiz
         string Terms_Heading;
         int navigate_toggle_status;
         bool hit_found;
-        string B5blanks;
+        string B30blanks;
 
 
         public Scan_A_File()
@@ -87,7 +87,7 @@ namespace FindWiz
             OS_Turn = true;
             Terms_Heading = "";
             navigate_toggle_status = 1;
-            B5blanks = "                              ";
+            B30blanks = "                              ";
 
             InitializeComponent();
 
@@ -275,15 +275,13 @@ namespace FindWiz
         {
             if (App.Trace_Functions) { Console.WriteLine(">>>>FUNCTION RUNNING: load_A_Hit_to_the_Grid\n"); }
 
-            Hits_Sequence next_Hit = new Hits_Sequence();
-
-            bool Initialized = false;
+            bool first_hit = false;
             if (Hits_in_current_file.Count == 0)
             {
-                Initialized = true;
+                first_hit = true;
             }
 
-            if (Initialized == true)
+            if (first_hit == true)
             {
                 if (loc_global <= 500)
                 {
@@ -309,7 +307,7 @@ namespace FindWiz
             int start_of_the_row_text_in_the_entire_file;
             int row_len;
             int Hit_Idx_Size_Of_Row;
-            int ii1 ;
+            int delimiter_index ;
 
             if (exists_in_an_existing_row)
             {
@@ -320,11 +318,11 @@ namespace FindWiz
                     row_len = App.File_Contents_For_Scanning.Length - existing_row_start_index;
                 }
                 text_of_a_row = App.File_Contents_Verbatim.Substring(existing_row_start_index, row_len);
-                text_of_a_row = text_of_a_row + B5blanks;
+                text_of_a_row = text_of_a_row + B30blanks;
                 row_len = text_of_a_row.Length;
 
                 FormattedString Fmttd_string = new FormattedString();
-                ii1 = 0;
+                delimiter_index = 0;
 
                 bool wrote_a_hit = false;
 
@@ -338,8 +336,8 @@ namespace FindWiz
                     {
                         wrote_a_hit = true;
 
-                        Hit_Idx_Size_Of_Row = element.Hit_Row_Index - ii1;
-                        Fmttd_string.Spans.Add(new Span { Text = text_of_a_row.Substring(ii1, Hit_Idx_Size_Of_Row),
+                        Hit_Idx_Size_Of_Row = element.Hit_Row_Index - delimiter_index;
+                        Fmttd_string.Spans.Add(new Span { Text = text_of_a_row.Substring(delimiter_index, Hit_Idx_Size_Of_Row),
                            BackgroundColor = Color.White, ForegroundColor = Color.Black, FontSize = 17, FontAttributes = FontAttributes.Italic});
 
                         if (element.Hit_Number == Current_Hit_Number_Global)
@@ -399,8 +397,8 @@ namespace FindWiz
                             }
                         }
 
-                        ii1 = element.Hit_Row_Index + element.Hit_Lenght;
-                        LastTextBeforeFormatting = text_of_a_row.Substring(ii1, text_of_a_row.Length - ii1);
+                        delimiter_index = element.Hit_Row_Index + element.Hit_Lenght;
+                        LastTextBeforeFormatting = text_of_a_row.Substring(delimiter_index, text_of_a_row.Length - delimiter_index);
 
                         if (element.Hit_Number == Current_Hit_Number_Global)
                         {
@@ -427,7 +425,7 @@ namespace FindWiz
 
                     {
                         ((Label)(Text_grid.Children.ElementAt(existing_row_global))).FormattedText = Fmttd_string;
-                        ((Label)(Text_grid.Children.ElementAt(existing_row_global))).BackgroundColor = Color.White;
+                        Text_grid.Children.ElementAt(existing_row_global).BackgroundColor = Color.White;
                     }
 
                     FormattedString Heading_format = new FormattedString();
@@ -459,7 +457,7 @@ namespace FindWiz
 
                 text_of_a_row = Get_next_chunk_of_text(idx_global);
 
-                text_of_a_row = text_of_a_row + B5blanks;
+                text_of_a_row = text_of_a_row + B30blanks;
 
                 Hits_Sequence next_Hit = new Hits_Sequence();
                 next_Hit.Row_Cumulative_Text_Start = cummulative_text_loaded_to_the_grid;
@@ -742,7 +740,7 @@ namespace FindWiz
             {
                 if (display_message_for_doc == "You cannot type more than one contiguous double quote in a Search Term:")
                 {
-                    int hh = App.special_i;
+                    int quote_idx = App.special_i;
 
                     FormattedString pst_format = new FormattedString();
                     pst_format.Spans.Add(new Span
@@ -751,15 +749,15 @@ namespace FindWiz
                     });
 
                     pst_format.Spans.Add(new Span
-                    { Text = App.AD_HOC_Search_Term.Substring(0, hh),
+                    { Text = App.AD_HOC_Search_Term.Substring(0, quote_idx),
                         BackgroundColor = Color.White, ForegroundColor = Color.Black, FontSize = 20, FontAttributes = FontAttributes.Italic
                     });
                     pst_format.Spans.Add(new Span
-                    { Text = App.AD_HOC_Search_Term.Substring(hh, 1),
+                    { Text = App.AD_HOC_Search_Term.Substring(quote_idx, 1),
                         BackgroundColor = Color.Red, ForegroundColor = Color.White, FontSize = 20, FontAttributes = FontAttributes.Italic
                     });
                     pst_format.Spans.Add(new Span
-                    { Text = App.AD_HOC_Search_Term.Substring(hh + 1, App.AD_HOC_Search_Term.Length - hh - 1),
+                    { Text = App.AD_HOC_Search_Term.Substring(quote_idx + 1, App.AD_HOC_Search_Term.Length - quote_idx - 1),
                         BackgroundColor = Color.White, ForegroundColor = Color.Black, FontSize = 20, FontAttributes = FontAttributes.Italic
                     });
 
@@ -975,17 +973,17 @@ namespace FindWiz
 
                         if (pos_save > current_position)
                         {
-                            int puu = current_position;
+                            int previous_position = current_position;
                             current_position = pos_save;
                             if (OS_Turn)
                             {
-                                next_search_start_index = puu;
+                                next_search_start_index = previous_position;
                                 Ad_hoc_end = next_search_start_index;
                                 OS_Turn = false;
                             }
                             else
                             {
-                                next_search_start_index = puu;
+                                next_search_start_index = previous_position;
                                 OS_end = next_search_start_index;
                                 OS_Turn = true;
                             }
@@ -1024,11 +1022,11 @@ namespace FindWiz
             View View_to_scroll_to = GetView(0, Scroll_To_Row_Global);
             if (Scroll_To_Start)
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.Start, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.Start, false);
             }
             else
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.End, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.End, false);
             }
 
         }
@@ -1055,11 +1053,11 @@ namespace FindWiz
             View View_to_scroll_to = GetView(0, Scroll_To_Row_Global);
             if (Scroll_To_Start)
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.Start, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.Start, false);
             }
             else
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.End, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.End, false);
             }
         }
 
@@ -1072,7 +1070,7 @@ namespace FindWiz
             percent = ( Convert.ToDouble( hit_LOCATION_IN_FILE) /
                     Convert.ToDouble ( App.File_Contents_For_Scanning.Length) );
 
-            int thousandth = Convert.ToInt32(Math.Floor((hit_number / number_of_hits) * slider_height));
+            int slider_pos = Convert.ToInt32(Math.Floor((hit_number / number_of_hits) * slider_height));
 
             int Pct = Convert.ToInt32(Math.Floor(percent * 100));
 
@@ -1087,7 +1085,7 @@ namespace FindWiz
 
             Hit_Heading3.FormattedText = Heading3_format;
 
-            Slider_y = thousandth;
+            Slider_y = slider_pos;
             Vertical_Slider_canvasView.InvalidateSurface();
 
         }
@@ -1099,9 +1097,7 @@ namespace FindWiz
             is_already_displayed = false;
 
             existing_row_global = 0;
-            bool is_already_in_an_existing_row = false;
-
-            exists_in_an_existing_row = is_already_in_an_existing_row;
+            exists_in_an_existing_row = false;
 
             foreach (Hits_Sequence element in Hits_in_current_file)
             {
@@ -1113,8 +1109,7 @@ namespace FindWiz
                     existing_row_start_index = element.Hit_Row_Start_Index;
                     existing_row_end_index = element.Hit_Row_End_Index;
                     is_already_displayed = true;
-                    is_already_in_an_existing_row = true;
-                    exists_in_an_existing_row = is_already_in_an_existing_row;
+                    exists_in_an_existing_row = true;
                     Current_Hit_Number_Global = element.Hit_Number;
                     App.last_lenght = element.Hit_Lenght;
 
@@ -1140,8 +1135,7 @@ namespace FindWiz
                     existing_row_start_index = element.Hit_Row_Start_Index;
                     existing_row_end_index = element.Hit_Row_End_Index;
                     is_already_displayed = false;
-                    is_already_in_an_existing_row = true;
-                    exists_in_an_existing_row = is_already_in_an_existing_row;
+                    exists_in_an_existing_row = true;
 
                     Hits_Sequence next_Hit = new Hits_Sequence();
                     next_Hit.Row_Number = existing_row_global;
@@ -1226,17 +1220,17 @@ namespace FindWiz
                             row_len = App.File_Contents_For_Scanning.Length - element.Hit_Row_Start_Index;
                         }
                         text_of_a_row = App.File_Contents_Verbatim.Substring(element.Hit_Row_Start_Index, row_len) ;
-                        text_of_a_row = text_of_a_row + B5blanks;
+                        text_of_a_row = text_of_a_row + B30blanks;
                         row_len = text_of_a_row.Length;
 
 
                         once = true;
                     }
                     wrote_a_hit = true;
-                    int xdelete_len = element.Hit_Row_Index - delimiter_index;
+                    int Hit_Idx_Size_Of_Row = element.Hit_Row_Index - delimiter_index;
                     Fmst_string.Spans.Add(new Span
                     {
-                        Text = text_of_a_row.Substring(delimiter_index, xdelete_len),
+                        Text = text_of_a_row.Substring(delimiter_index, Hit_Idx_Size_Of_Row),
                         BackgroundColor = Color.White,
                         ForegroundColor = Color.Black, FontSize = 17, FontAttributes = FontAttributes.Italic
                     });
@@ -1272,7 +1266,7 @@ namespace FindWiz
 
                 ((Label)(Text_grid.Children.ElementAt(last_row_formatted))).FormattedText =   Fmst_string;
                 
-                ((Label)(Text_grid.Children.ElementAt(last_row_formatted))).BackgroundColor = Color.White;
+                Text_grid.Children.ElementAt(last_row_formatted).BackgroundColor = Color.White;
             }
         }
 
@@ -1319,16 +1313,16 @@ namespace FindWiz
         {
             if (App.Trace_Functions) { Console.WriteLine(">>>>FUNCTION RUNNING: Locate_Previous_Hit\n"); }
 
-            Hits_Sequence next_Hit = (Hits_Sequence)Hits_in_current_file[Current_Hit_Number_Global - 1];  //Note this is a decrement
+            Hits_Sequence previous_Hit = (Hits_Sequence)Hits_in_current_file[Current_Hit_Number_Global - 1];  //Note this is a decrement
             hit_found = true;
             if (App.AD_HOC_Mode)
             {
-                if (navigate_toggle_status == 2 && next_Hit.This_Is_An_ADHOC_HIT)
+                if (navigate_toggle_status == 2 && previous_Hit.This_Is_An_ADHOC_HIT)
                 {
                     hit_found = false;
                     return false;
                 }
-                if (navigate_toggle_status == 3 && !next_Hit.This_Is_An_ADHOC_HIT)
+                if (navigate_toggle_status == 3 && !previous_Hit.This_Is_An_ADHOC_HIT)
                 {
                     hit_found = false;
                     return false;
@@ -1337,16 +1331,16 @@ namespace FindWiz
 
             Erase_Previous_Row_Highlight();
 
-            existing_row_global = next_Hit.Row_Number;
+            existing_row_global = previous_Hit.Row_Number;
 
-            existing_row_start_index = next_Hit.Hit_Row_Start_Index;
-            existing_row_end_index = next_Hit.Hit_Row_End_Index;
+            existing_row_start_index = previous_Hit.Hit_Row_Start_Index;
+            existing_row_end_index = previous_Hit.Hit_Row_End_Index;
 
-            App.last_lenght = next_Hit.Hit_Lenght;
+            App.last_lenght = previous_Hit.Hit_Lenght;
 
             is_already_displayed = true;
             exists_in_an_existing_row = true;
-            Current_Hit_Number_Global = next_Hit.Hit_Number;
+            Current_Hit_Number_Global = previous_Hit.Hit_Number;
 
 
             return true;
@@ -1441,11 +1435,11 @@ namespace FindWiz
             View View_to_scroll_to = GetView(0, Scroll_To_Row_Global);
             if (Scroll_To_Start)
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.Start, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.Start, false);
             }
             else
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.End, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.End, false);
             }
             UserDialogs.Instance.HideLoading();
 
@@ -1507,11 +1501,11 @@ namespace FindWiz
             View View_to_scroll_to = GetView(0, Scroll_To_Row_Global);
             if (Scroll_To_Start)
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.Start, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.Start, false);
             }
             else
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.End, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.End, false);
             }
 
             wrap_backward = false;   //Doing this toggle stops it from skipping Hit #0 when you look backwards after wrap_forward.
@@ -1582,11 +1576,11 @@ namespace FindWiz
             View View_to_scroll_to = GetView(0, Scroll_To_Row_Global);
             if (Scroll_To_Start)
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.Start, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.Start, false);
             }
             else
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.End, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.End, false);
             }
 
             going_backwards = false;   //Doing this toggle stops it from skipping Hit #0 when you look backwards after wrap_forward.
@@ -1621,11 +1615,11 @@ namespace FindWiz
             View View_to_scroll_to = GetView(0, Scroll_To_Row_Global);
             if (Scroll_To_Start)
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.Start, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.Start, false);
             }
             else
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.End, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.End, false);
             }
 
         }
@@ -1751,15 +1745,15 @@ namespace FindWiz
 
             set_navigation_to_both();
 
-            position_to_a_hit_from_a_thousandth(Slider_y);
+            position_to_a_hit_from_a_slider_pos(Slider_y);
 
             Vertical_Slider_canvasView.InvalidateSurface();
                
         }
 
-        private void position_to_a_hit_from_a_thousandth(int thousandth)
+        private void position_to_a_hit_from_a_slider_pos(int slider_pos)
         {
-            int hit_number_pos = Number_Of_Hits_In_This_File * thousandth / slider_height;
+            int hit_number_pos = Number_Of_Hits_In_This_File * slider_pos / slider_height;
 
             set_navigation_to_both();
 
@@ -1779,11 +1773,11 @@ namespace FindWiz
             View View_to_scroll_to = GetView(0, Scroll_To_Row_Global);
             if (Scroll_To_Start)
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.Start, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.Start, false);
             }
             else
             {
-                Text_scrollview.ScrollToAsync((Element)View_to_scroll_to, ScrollToPosition.End, false);
+                Text_scrollview.ScrollToAsync(View_to_scroll_to, ScrollToPosition.End, false);
             }
 
         }
@@ -1876,7 +1870,7 @@ namespace FindWiz
             {
                 if (display_message_for_doc == "You cannot type more than one contiguous double quote in a Search Term:")
                 {
-                    int hh = App.special_i;
+                    int quote_idx = App.special_i;
 
                     FormattedString pst_format = new FormattedString();
                     pst_format.Spans.Add(new Span
@@ -1885,15 +1879,15 @@ namespace FindWiz
                     });
 
                     pst_format.Spans.Add(new Span
-                    { Text = App.AD_HOC_Search_Term.Substring(0, hh),
+                    { Text = App.AD_HOC_Search_Term.Substring(0, quote_idx),
                         BackgroundColor = Color.White, ForegroundColor = Color.Black, FontSize = 20, FontAttributes = FontAttributes.Italic
                     });
                     pst_format.Spans.Add(new Span
-                    { Text = App.AD_HOC_Search_Term.Substring(hh, 1),
+                    { Text = App.AD_HOC_Search_Term.Substring(quote_idx, 1),
                         BackgroundColor = Color.Red, ForegroundColor = Color.White, FontSize = 20, FontAttributes = FontAttributes.Italic
                     });
                     pst_format.Spans.Add(new Span
-                    { Text = App.AD_HOC_Search_Term.Substring(hh + 1, App.AD_HOC_Search_Term.Length - hh - 1),
+                    { Text = App.AD_HOC_Search_Term.Substring(quote_idx + 1, App.AD_HOC_Search_Term.Length - quote_idx - 1),
                         BackgroundColor = Color.White, ForegroundColor = Color.Black, FontSize = 20, FontAttributes = FontAttributes.Italic
                     });
 
@@ -2177,8 +2171,7 @@ namespace FindWiz
             existing_row_end_index = 0;
             is_already_displayed = false;
             Current_Hit_Number_Global = 0;
-            bool is_already_in_an_existing_row = false;
-            exists_in_an_existing_row = is_already_in_an_existing_row;
+            exists_in_an_existing_row = false;
             current_hit_start_text = 0;
             pos_offset = 200;
             last_row_formatted = 0;
