@@ -20,7 +20,7 @@ namespace FindWiz
         {
             InitializeComponent();
 
-            this.BackgroundColor = (Color)App.User_Picked_Background;
+            this.BackgroundColor = App.User_Picked_Background;
             Folder_Picker_grid.Children.Clear();
 
             App.Folder_Picker_Array.Capacity = 300;
@@ -73,8 +73,7 @@ namespace FindWiz
                               if (!Preferences.ContainsKey("Drive02")) { Preferences.Set("Drive02", parent_s); }
                             }
 
-                            string check_for_kids = parent_s;
-                            string[] subdirs = Directory.GetDirectories(check_for_kids);
+                            string[] subdirs = Directory.GetDirectories(parent_s);
 
                             if (subdirs.Length == 0)
                             { HSPL2.Has_Kids = false; }
@@ -95,7 +94,7 @@ namespace FindWiz
                             }
 
 
-                            Label ll = new Label()
+                            Label name_label = new Label()
                             {
                                 Text = HSPL2.Fname,
                                 BackgroundColor = Color.White,
@@ -104,10 +103,9 @@ namespace FindWiz
                                 VerticalTextAlignment = TextAlignment.Center
                             };
 
-                            Label listItem2 = ll;
-                            listItem2.GestureRecognizers.Add(onImageTapped);
+                            name_label.GestureRecognizers.Add(onImageTapped);
 
-                            Folder_Picker_grid.Children.Add(listItem2, 1, row);
+                            Folder_Picker_grid.Children.Add(name_label, 1, row);
                             if (row == 0) { Current_Displayed_Parent.Text = HSPL2.Fname; }
 
                             App.Folder_Picker_Array.Add(HSPL2);
@@ -234,7 +232,7 @@ namespace FindWiz
                         Folder_Picker_grid.Children.Add(btn, 0, row_count);
                     }
 
-                    Label ll = new Label()
+                    Label name_label = new Label()
                     {
                         Text = stripped_Parent_path(sorted_array.Fname),
                         BackgroundColor = Color.White,
@@ -244,10 +242,9 @@ namespace FindWiz
                         VerticalTextAlignment = TextAlignment.Center
                     };
 
-                    Label listItem2 = ll;
-                    listItem2.GestureRecognizers.Add(onImageTapped);
+                    name_label.GestureRecognizers.Add(onImageTapped);
 
-                    Folder_Picker_grid.Children.Add(listItem2, 1, row_count);
+                    Folder_Picker_grid.Children.Add(name_label, 1, row_count);
                     row_count++;
                 }
 
@@ -274,7 +271,7 @@ namespace FindWiz
                     Folder_Picker_grid.Children.Add(btn, 0, row_count);
 
 
-                    Label ll = new Label()
+                    Label name_label = new Label()
                     {
                         Text = stripped_Parent_path(HSPL2.Fname),
                         BackgroundColor = Color.White,
@@ -284,8 +281,7 @@ namespace FindWiz
                         VerticalTextAlignment = TextAlignment.Center
                     };
 
-                    Label listItem2 = ll;
-                    Folder_Picker_grid.Children.Add(listItem2, 1, row_count);
+                    Folder_Picker_grid.Children.Add(name_label, 1, row_count);
 
                     row_count++;
 
@@ -400,7 +396,6 @@ namespace FindWiz
                     App.Start_Folder_Selected = true;
             Preferences.Set("Start_Folder_Selected", App.Start_Folder_Selected);
 
-            App.Start_Search_Folder = App.Start_Search_Folder;
             Preferences.Set("Start_Search_Folder", App.Start_Search_Folder);
 
            
