@@ -61,30 +61,30 @@ namespace FindWiz
                     if (paths.Length > 8)
                     { if ((paths.Substring(0, 9) == "/storage/") && (!paths.Contains("/Android/")))   // Android gets data from OS. only on the phone drive.
                         {
-                            Pick_Folders HSPL2 = new Pick_Folders();
-                            HSPL2.Fname = paths;
+                            Pick_Folders folder_entry = new Pick_Folders();
+                            folder_entry.Fname = paths;
 
-                            if (HSPL2.Fname == "/storage/emulated")
+                            if (folder_entry.Fname == "/storage/emulated")
                             { parent_s = "/storage/emulated/0";
                               if (!Preferences.ContainsKey("Drive01")) { Preferences.Set("Drive01", parent_s); }
                             }
                             else
-                            { parent_s = HSPL2.Fname;
+                            { parent_s = folder_entry.Fname;
                               if (!Preferences.ContainsKey("Drive02")) { Preferences.Set("Drive02", parent_s); }
                             }
 
                             string[] subdirs = Directory.GetDirectories(parent_s);
 
                             if (subdirs.Length == 0)
-                            { HSPL2.Has_Kids = false; }
+                            { folder_entry.Has_Kids = false; }
                             else
                             {
-                                HSPL2.Has_Kids = true;
+                                folder_entry.Has_Kids = true;
                             }
 
                             Folder_Picker_grid.RowDefinitions.Add(new RowDefinition { Height = new_row_height });
 
-                            if (HSPL2.Has_Kids)
+                            if (folder_entry.Has_Kids)
                             { Button btn = new Button { ImageSource = "folder_plus_35.png" };
                               Folder_Picker_grid.Children.Add(btn, 0, row);
                             }
@@ -96,7 +96,7 @@ namespace FindWiz
 
                             Label name_label = new Label()
                             {
-                                Text = HSPL2.Fname,
+                                Text = folder_entry.Fname,
                                 BackgroundColor = Color.White,
                                 TextColor = Color.Blue,
                                 FontSize = 16,
@@ -106,9 +106,9 @@ namespace FindWiz
                             name_label.GestureRecognizers.Add(onImageTapped);
 
                             Folder_Picker_grid.Children.Add(name_label, 1, row);
-                            if (row == 0) { Current_Displayed_Parent.Text = HSPL2.Fname; }
+                            if (row == 0) { Current_Displayed_Parent.Text = folder_entry.Fname; }
 
-                            App.Folder_Picker_Array.Add(HSPL2);
+                            App.Folder_Picker_Array.Add(folder_entry);
 
                             number_of_root_folders++;
                             row++;
@@ -119,7 +119,7 @@ namespace FindWiz
 
                 Folder_Picker_stack.Children.Add(Folder_Picker_grid);
                 int i = 0;
-                View readerx = GetView(0, i);
+                View first_row_view = GetView(0, i);
 
                 if (App.wait_message_currently_displayed)
                 {
@@ -168,56 +168,56 @@ namespace FindWiz
                 Previous_Folder_Button.IsVisible = true;
 
                 int i = 0;
-                foreach (string subfolder0 in subdirs)
+                foreach (string subfolder in subdirs)
                 {
-                    Pick_Folders HSPL2 = new Pick_Folders();
+                    Pick_Folders folder_entry = new Pick_Folders();
                     try
                     {
-                        DirectoryInfo di = new DirectoryInfo(subfolder0);
+                        DirectoryInfo di = new DirectoryInfo(subfolder);
                         i = di.GetDirectories().Length;
                         int j = di.GetFiles().Length;
                         if (i > 0)
                         {
-                            HSPL2.Has_Kids = true;
+                            folder_entry.Has_Kids = true;
                         }
                         else
                         {
-                            HSPL2.Has_Kids = false;
+                            folder_entry.Has_Kids = false;
                         }
 
                         if (j > 0)
                         {
-                            HSPL2.Has_Files = true;
+                            folder_entry.Has_Files = true;
                         }
                         else
                         {
-                            HSPL2.Has_Files = false;
+                            folder_entry.Has_Files = false;
                         }
                     }
                     catch
                     {
                         continue;   // if you don't have the authority to open this folder, don't blow up.
                     }
-                    HSPL2.Fname = subfolder0;
+                    folder_entry.Fname = subfolder;
 
-                    App.Folder_Picker_Array_for_One_Parent.Add(HSPL2);
+                    App.Folder_Picker_Array_for_One_Parent.Add(folder_entry);
                     row_count++;
                 }
 
                 row_count = 0;
-                foreach (Pick_Folders sorted_array in App.Folder_Picker_Array_for_One_Parent.OrderBy(item => item.Fname))
+                foreach (Pick_Folders sorted_folder in App.Folder_Picker_Array_for_One_Parent.OrderBy(item => item.Fname))
                 {
-                    App.Folder_Picker_Array_for_One_Parent[row_count] = sorted_array;
+                    App.Folder_Picker_Array_for_One_Parent[row_count] = sorted_folder;
 
                     Folder_Picker_grid.RowDefinitions.Add(new RowDefinition { Height = new_row_height });
-                    if (sorted_array.Has_Kids)
+                    if (sorted_folder.Has_Kids)
                     {
                         Button btn = new Button { ImageSource = "folder_plus_35.png" };
                         btn.HorizontalOptions = LayoutOptions.Center;
 
                         Folder_Picker_grid.Children.Add(btn, 0, row_count);
                     }
-                    else if (sorted_array.Has_Files)
+                    else if (sorted_folder.Has_Files)
                     {
                         Button btn = new Button { ImageSource = "folder_plus_35_Files_Only.png" };
                         btn.HorizontalOptions = LayoutOptions.Center;
@@ -234,7 +234,7 @@ namespace FindWiz
 
                     Label name_label = new Label()
                     {
-                        Text = stripped_Parent_path(sorted_array.Fname),
+                        Text = stripped_Parent_path(sorted_folder.Fname),
                         BackgroundColor = Color.White,
                         TextColor = Color.Blue,
                         FontSize = 16,
@@ -251,7 +251,7 @@ namespace FindWiz
                 // add the files.
 
                 int ii = 0;
-                foreach (string images_next in files)
+                foreach (string file_path in files)
                 {
 
                     if (++ii > 50)
@@ -260,9 +260,9 @@ namespace FindWiz
                         break;
                     }
 
-                    Pick_Folders HSPL2 = new Pick_Folders();
+                    Pick_Folders file_entry = new Pick_Folders();
 
-                    HSPL2.Fname = images_next;
+                    file_entry.Fname = file_path;
 
                     Folder_Picker_grid.RowDefinitions.Add(new RowDefinition { Height = new_row_height });
                     
@@ -273,7 +273,7 @@ namespace FindWiz
 
                     Label name_label = new Label()
                     {
-                        Text = stripped_Parent_path(HSPL2.Fname),
+                        Text = stripped_Parent_path(file_entry.Fname),
                         BackgroundColor = Color.White,
                         TextColor = Color.Blue,
                         FontSize = 16,
@@ -289,9 +289,9 @@ namespace FindWiz
 
                 Folder_Picker_stack.Children.Add(Folder_Picker_grid);
             i = 0;
-                View reader2 = GetView(0, i);   // ensure that the first row is visible.
-            if(reader2 != null)
-            { Folder_Picker_scrollview.ScrollToAsync(reader2, ScrollToPosition.Start, false); }
+                View first_row_view = GetView(0, i);   // ensure that the first row is visible.
+            if(first_row_view != null)
+            { Folder_Picker_scrollview.ScrollToAsync(first_row_view, ScrollToPosition.Start, false); }
             
 
             if (App.wait_message_currently_displayed)
@@ -364,19 +364,19 @@ namespace FindWiz
 
                 App.Folder_Picker_Array.RemoveAt(App.Folder_Picker_Array.Count - 1);   // removes the fmost recent entry, so you can go back.            
 
-                Pick_Folders xx = new Pick_Folders();
+                Pick_Folders previous_folder = new Pick_Folders();
                 if (App.Folder_Picker_Array.Count <= number_of_root_folders)  // if this is the last folder before the root...
                 {
-                    xx = App.Folder_Picker_Array[row_for_root];
+                    previous_folder = App.Folder_Picker_Array[row_for_root];
                     next_row = row_for_root;
                 }
                 else
                 {
-                    xx = App.Folder_Picker_Array[App.Folder_Picker_Array.Count - 1];
+                    previous_folder = App.Folder_Picker_Array[App.Folder_Picker_Array.Count - 1];
                     next_row = (App.Folder_Picker_Array.Count - 1);
                 }
 
-                Current_Displayed_Parent.Text = xx.Fname;
+                Current_Displayed_Parent.Text = previous_folder.Fname;
 
                 App.wait_message_currently_displayed = true;
                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new Popup_For_A_Short_Wait());
@@ -409,22 +409,22 @@ namespace FindWiz
 
             int arr_index = (int)(sender as BindableObject).GetValue(Grid.RowProperty);
 
-                Pick_Folders array_element2 = new Pick_Folders();
-                array_element2 = App.Folder_Picker_Array_for_One_Parent[arr_index];
+                Pick_Folders tapped_folder = new Pick_Folders();
+                tapped_folder = App.Folder_Picker_Array_for_One_Parent[arr_index];
 
 
-            if (array_element2.Has_Kids || array_element2.Has_Files)
+            if (tapped_folder.Has_Kids || tapped_folder.Has_Files)
             {
-                Current_Displayed_Parent.Text = array_element2.Fname;
+                Current_Displayed_Parent.Text = tapped_folder.Fname;
 
-                App.Folder_Picker_Array.Add(array_element2); // save this for backup, in case the user wants to back up a level, so he doesn't need to start over to get to this level.
+                App.Folder_Picker_Array.Add(tapped_folder); // save this for backup, in case the user wants to back up a level, so he doesn't need to start over to get to this level.
                 App.wait_message_currently_displayed = true;
                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new Popup_For_A_Short_Wait());
                 Explode_One_Folder(App.Folder_Picker_Array.Count-1);
             }
             else
             {
-                await DisplayAlert(array_element2.Fname, "This folder is empty. It cannot be selected.", "ok", " ");
+                await DisplayAlert(tapped_folder.Fname, "This folder is empty. It cannot be selected.", "ok", " ");
             }
 
             return;
@@ -437,9 +437,9 @@ namespace FindWiz
 
             row_for_root = arr_index;  // stores the index for 'go back'.
 
-            Pick_Folders array_element2 = new Pick_Folders();
-            array_element2 = App.Folder_Picker_Array[arr_index];
-            Current_Displayed_Parent.Text = array_element2.Fname;
+            Pick_Folders tapped_folder = new Pick_Folders();
+            tapped_folder = App.Folder_Picker_Array[arr_index];
+            Current_Displayed_Parent.Text = tapped_folder.Fname;
 
             App.wait_message_currently_displayed = true;
             await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new Popup_For_A_Short_Wait());
