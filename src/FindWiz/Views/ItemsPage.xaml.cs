@@ -11,7 +11,6 @@ using SkiaSharp;
 using Plugin.InAppBilling;
 using System.Threading.Tasks;
 using System.IO;
-using Xamarin.Essentials;
 using System.Linq;
 using Rg.Plugins.Popup.Services;
 using Xam.Plugin.SimpleColorPicker;
@@ -252,7 +251,7 @@ namespace FindWiz.Views
             if (User_Picked_Background != " ")
             { //re-establish it if found
 
-                App.User_Picked_Background = (Color)ColorConverters.FromHex(User_Picked_Background);
+                App.User_Picked_Background = ColorConverters.FromHex(User_Picked_Background);
             }
 
         } //end restore_user_settings()
@@ -427,7 +426,7 @@ namespace FindWiz.Views
         {
 
 
-            App.User_Picked_Background = (Color)ColorConverters.FromHex("#5f9ea0");
+            App.User_Picked_Background = ColorConverters.FromHex("#5f9ea0");
 
             String hex_Channel = App.User_Picked_Background.ToHex();
 
