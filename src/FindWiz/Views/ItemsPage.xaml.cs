@@ -396,20 +396,20 @@ namespace FindWiz.Views
                 return;
             }
 
-            var result1 = await ColorPickerDialog.Show(color_layout, "Pick Your Background Color:", App.User_Picked_Background);
+            var picked_color = await ColorPickerDialog.Show(color_layout, "Pick Your Background Color:", App.User_Picked_Background);
 
-            if ((result1.R == 1)
-                 && (result1.G == 1)
-                 && (result1.B == 1)
-                 && (result1.A == 1)
-                 && (result1.Hue == 0)
-                 && (result1.Saturation == 0)
-                 && (result1.Luminosity == 1))
+            if ((picked_color.R == 1)
+                 && (picked_color.G == 1)
+                 && (picked_color.B == 1)
+                 && (picked_color.A == 1)
+                 && (picked_color.Hue == 0)
+                 && (picked_color.Saturation == 0)
+                 && (picked_color.Luminosity == 1))
             {//user clicked "cancel"
                 return;
             }
 
-            App.User_Picked_Background = result1;
+            App.User_Picked_Background = picked_color;
 
             String hex_Channel = App.User_Picked_Background.ToHex();
 
@@ -752,14 +752,14 @@ namespace FindWiz.Views
                     //Here, if the length of the double quote on the end of it
                     //is more than 1, are going to highlight with red
 
-                    int jj = App.special_i;
+                    int quote_index = App.special_i;
 
                
                    var formattedString0 = new FormattedString();
                     formattedString0.Spans.Add(new Span { Text = "You cannot type more than one contiguous double quote in a Search Term:\n\n", BackgroundColor = Color.Red, ForegroundColor = Color.White, FontSize = 18, FontAttributes = FontAttributes.Italic });
-                    formattedString0.Spans.Add(new Span { Text = App.Search_Term.Substring(0, jj),                   BackgroundColor = Color.White, ForegroundColor = Color.Black, FontSize = 20, FontAttributes = FontAttributes.Italic });
-                    formattedString0.Spans.Add(new Span { Text = App.Search_Term.Substring(jj, 1),                   BackgroundColor = Color.Red,   ForegroundColor = Color.White, FontSize = 20, FontAttributes = FontAttributes.Italic });
-                    formattedString0.Spans.Add(new Span { Text = App.Search_Term.Substring(jj + 1, App.Search_Term.Length - jj - 1), BackgroundColor = Color.White, ForegroundColor = Color.Black, FontSize = 20, FontAttributes = FontAttributes.Italic });
+                    formattedString0.Spans.Add(new Span { Text = App.Search_Term.Substring(0, quote_index),                   BackgroundColor = Color.White, ForegroundColor = Color.Black, FontSize = 20, FontAttributes = FontAttributes.Italic });
+                    formattedString0.Spans.Add(new Span { Text = App.Search_Term.Substring(quote_index, 1),                   BackgroundColor = Color.Red,   ForegroundColor = Color.White, FontSize = 20, FontAttributes = FontAttributes.Italic });
+                    formattedString0.Spans.Add(new Span { Text = App.Search_Term.Substring(quote_index + 1, App.Search_Term.Length - quote_index - 1), BackgroundColor = Color.White, ForegroundColor = Color.Black, FontSize = 20, FontAttributes = FontAttributes.Italic });
 
                     FormHelpers.FormattedPoppup(Navigation, formattedString0);
 
@@ -780,13 +780,13 @@ namespace FindWiz.Views
             //We have a valid search term
 
             //OPERATORS TO BE AVAILABLE TO PLUGINS
-            Boolean po = App.t1_is_neg;
-            Boolean q0 = App.t2_is_neg;
+            Boolean t1_is_neg = App.t1_is_neg;
+            Boolean t2_is_neg = App.t2_is_neg;
 
-            Boolean lk = App.t1_is_a_phrase;
-            Boolean id = App.t2_is_a_phrase;
+            Boolean t1_is_a_phrase = App.t1_is_a_phrase;
+            Boolean t2_is_a_phrase = App.t2_is_a_phrase;
 
-            Boolean pk = App.or_relationship;
+            Boolean or_relationship = App.or_relationship;
 
             //save the search in storage
             Preferences.Set("Search_Term", App.Search_Term);
