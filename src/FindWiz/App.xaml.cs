@@ -193,7 +193,7 @@ namespace FindWiz
         // if int he cloasest first tem at the closet lockation
         // Therefore you can read: OR & #1 & #2 chronologicalliy
         // by doing:  P1 > P2 ? Term2 : Term1, etc
-        public static int special_i = 0;
+        public static int double_quote_index = 0;
         #endregion
         public static bool ad_hoc_reEntry = false;
         public static bool ad_hoc_cancel = false;

@@ -740,7 +740,7 @@ namespace FindWiz
             {
                 if (display_message_for_doc == "You cannot type more than one contiguous double quote in a Search Term:")
                 {
-                    int quote_idx = App.special_i;
+                    int quote_idx = App.double_quote_index;
 
                     FormattedString pst_format = new FormattedString();
                     pst_format.Spans.Add(new Span
@@ -1870,7 +1870,7 @@ namespace FindWiz
             {
                 if (display_message_for_doc == "You cannot type more than one contiguous double quote in a Search Term:")
                 {
-                    int quote_idx = App.special_i;
+                    int quote_idx = App.double_quote_index;
 
                     FormattedString pst_format = new FormattedString();
                     pst_format.Spans.Add(new Span

@@ -169,7 +169,7 @@ namespace FindWiz
 			{
 				if (search_term.Substring(i, 1) == "\"" && i > 0 && search_term.Substring((i - 1), 1) != "\\" && search_term.Length > (i + 1) && search_term.Substring((i + 1), 1) == "\"")
 				{
-					App.special_i = i;
+					App.double_quote_index = i;
 					App.err_message_title = "Search " + search_term;
 					response = "You cannot type more than one contiguous double quote in a Search Term:";
 					return false;

@@ -752,7 +752,7 @@ namespace FindWiz.Views
                     //Here, if the length of the double quote on the end of it
                     //is more than 1, are going to highlight with red
 
-                    int quote_index = App.special_i;
+                    int quote_index = App.double_quote_index;
 
                
                    var formattedString0 = new FormattedString();
