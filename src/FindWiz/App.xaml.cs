@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using System.Linq;
 using System.Collections;
-using FindWiz.Services;
 using FindWiz.Views;
 using System.Runtime.CompilerServices;
 using Plugin.InAppBilling;

@@ -1,4 +1,3 @@
-using FindWiz.ResultsViewer_or_Editor;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;

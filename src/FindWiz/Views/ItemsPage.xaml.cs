@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using Xamarin.Forms;
-using FindWiz.Models;
 using FindWiz.Views;
 using FindWiz.ViewModels;
 using System.Collections.Generic;
