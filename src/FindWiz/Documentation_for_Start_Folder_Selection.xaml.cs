@@ -4,7 +4,6 @@ namespace FindWiz
 {
 
 
-  [Xamarin.Forms.Xaml.XamlFilePathAttribute("Documentation_for_Start_Folder_Selection.xaml")]
   public partial class Documentation_for_Start_Folder_Selection : ContentPage
   {
 

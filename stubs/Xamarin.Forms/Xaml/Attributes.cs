@@ -12,13 +12,6 @@ namespace Xamarin.Forms.Xaml
         public XamlCompilationOptions XamlCompilationOptions { get; set; }
     }
 
-    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
-    public sealed class XamlFilePathAttribute : Attribute
-    {
-        public XamlFilePathAttribute(string filePath = "") { FilePath = filePath; }
-        public string FilePath { get; }
-    }
-
     // Put on the assembly by the XAML build step: which embedded resource holds the XAML of which class.
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     public sealed class XamlResourceIdAttribute : Attribute
