@@ -457,25 +457,25 @@ namespace FindWiz.Views
             number_terms_found = Terms_List.Count;
 
 
-            int counter_v1 = 0;
+            int terms_to_delete = 0;
 
-            int deletion_counter_v1 = 0;
+            int terms_to_keep = 0;
 
             if (quantity >= number_terms_found)
             {
-                counter_v1 = number_terms_found;
+                terms_to_delete = number_terms_found;
 
-                deletion_counter_v1 = 0;
+                terms_to_keep = 0;
             }
             else if (SorE == "S")
             {//method (1)
-                counter_v1 = quantity;
-                deletion_counter_v1 = 0;
+                terms_to_delete = quantity;
+                terms_to_keep = 0;
             }
             else
             { //method (2)
-                counter_v1 = quantity;
-                deletion_counter_v1 = number_terms_found - quantity;
+                terms_to_delete = quantity;
+                terms_to_keep = number_terms_found - quantity;
             }
 
 
@@ -496,7 +496,7 @@ namespace FindWiz.Views
                         current_term_number = current_term_number + 1;
 
                         //Create a "stripped down" VERSION of the Terms_List_For_Preferences string variable
-                        if (current_term_number > counter_v1)
+                        if (current_term_number > terms_to_delete)
                         {
                             new_term_master_list = new_term_master_list + term_read + "\u0005";
                         }
@@ -520,11 +520,11 @@ namespace FindWiz.Views
                         term_read = term_read + App.Terms_List_For_Preferences.Substring(i, 1);
                     }
                     else
-                    {//found the "\u0005 char - to to write allowing for deletion_counter_v1 entries at the end
+                    {//found the "\u0005 char - to to write allowing for terms_to_keep entries at the end
 
                         current_term_number = current_term_number + 1;
 
-                        if (current_term_number < deletion_counter_v1 + 1)
+                        if (current_term_number < terms_to_keep + 1)
                         {
                             new_term_master_list = new_term_master_list + term_read + "\u0005";
                         }
