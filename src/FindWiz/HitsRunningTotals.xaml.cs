@@ -100,7 +100,7 @@ namespace FindWiz
 
         bool search_is_finished = false;
 
-        bool dont_delete_the_cache_CVS_file = false;
+        bool dont_delete_the_cache_CSV_file = false;
 
         string csv_file_name = cacheDir + "/FindWiz_Hits.csv";
 
@@ -471,14 +471,14 @@ namespace FindWiz
             //Housekeeping
             //delete all from cache
 
-            dont_delete_the_cache_CVS_file = false;
+            dont_delete_the_cache_CSV_file = false;
 
             clear_cache_directory();
             File.WriteAllText(csv_file_name, "Hit_No,File_Path,Search_Term,Number_Of_Hits,Context\n");
 
             //--------------------
 
-            dont_delete_the_cache_CVS_file = true;
+            dont_delete_the_cache_CSV_file = true;
 
             if (App.Display_Folder_Being_Searched)
             {
@@ -770,7 +770,7 @@ namespace FindWiz
             App.dont_back_out_of_this_page = false;
             App.backspace_count = 0;
 
-            dont_delete_the_cache_CVS_file = false;
+            dont_delete_the_cache_CSV_file = false;
 
             clear_cache_directory();
 
@@ -2757,7 +2757,7 @@ textBoxContentParagraph
 
             foreach (string dropped_file in loose_files)
             {
-                if (!dont_delete_the_cache_CVS_file || dropped_file != csv_file_name) 
+                if (!dont_delete_the_cache_CSV_file || dropped_file != csv_file_name) 
                 File.Delete(dropped_file);
             }
 
