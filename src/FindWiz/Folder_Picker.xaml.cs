@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.Threading.Tasks;
 
 using System.Diagnostics;
 using Xamarin.Forms;
@@ -15,6 +16,7 @@ namespace FindWiz
         int  number_of_root_folders, row_for_root;
         int rows_for_root_folders;
         Stopwatch timeStart;
+        public readonly TaskCompletionSource<bool> Closed = new TaskCompletionSource<bool>(); // true once a folder is picked, false if cancelled
 
         public Folder_Picker()
         {
@@ -23,8 +25,8 @@ namespace FindWiz
             this.BackgroundColor = App.User_Picked_Background;
             Folder_Picker_grid.Children.Clear();
 
-            App.Folder_Picker_Array.Capacity = 300;
-            App.Folder_Picker_Array_for_One_Parent.Capacity = 300;
+            App.Folder_Picker_Array.Capacity = Math.Max(300, App.Folder_Picker_Array.Count);
+            App.Folder_Picker_Array_for_One_Parent.Capacity = Math.Max(300, App.Folder_Picker_Array_for_One_Parent.Count);
 
             App.dont_back_out_of_this_page = true;
             select_a_folder(); // display the root folders on the phone.
@@ -341,6 +343,7 @@ namespace FindWiz
         {
 
             await Navigation.PopModalAsync();
+            Closed.TrySetResult(false);
         }
         public async void DisplayInfo1(object o, EventArgs e)
         {
@@ -401,6 +404,7 @@ namespace FindWiz
            
 
             await Navigation.PopModalAsync();
+            Closed.TrySetResult(true);
         }
 
 

@@ -210,7 +210,7 @@ namespace FindWiz
 							}
 
 							t1_is_finished = true;
-							last_search_char_position_reviewed = j + 1;
+							last_search_char_position_reviewed = j;
 							break;
 						}
 						else

@@ -42,7 +42,14 @@ namespace FindWiz.Tests
             Directory.CreateDirectory(Path.Combine(folder, "inner"));
             File.WriteAllText(Path.Combine(folder, "inner", "a.txt"), "text");
             Directory.CreateDirectory(Path.Combine(folder, "empty"));
+            for (int i = 0; i < 300; i++) Directory.CreateDirectory(Path.Combine(folder, "more" + i));   // the picker opens again after listing them
             phone.Start();
+
+            // Cancelled at once, the picker selects no start folder.
+            phone.Opens<Folder_Picker>("Select a Start Folder");
+            phone.Tap("Cancel");
+            Assert.False(phone.View<Label>("Plabel").IsVisible);
+            Assert.False(Preferences.Get("Start_Folder_Selected", false));
 
             phone.Opens<Folder_Picker>("Select a Start Folder");
             phone.TapLabel("/storage/emulated");
@@ -299,6 +306,13 @@ namespace FindWiz.Tests
             phone.Tap("Ok");
             Assert.IsType<ItemsPage>(phone.Top);
 
+            term.Text = "\"red fox\"x";   // the x right after the phrase is a term of its own
+            phone.Tap("Start_Search");
+            Assert.Equal(("Term x", "is less than 2 positions long."), (Dialog.Title, Dialog.Message));
+            Answer(true);
+
+            term.Text = "fox  ";   // a doubled space is made one
+            Assert.Equal("fox ", term.Text);
             term.Text = "fox";
             phone.Tap("Start_Search");
             Assert.Equal("You must select a start Folder", Dialog.Title);

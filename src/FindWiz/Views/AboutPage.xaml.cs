@@ -102,7 +102,8 @@ namespace FindWiz.Views
                 if (!CrossInAppBilling.IsSupported)
                 {
                     App.In_App_Is_supported = false;
-                    await DisplayAlert("In-App purchases not supported on this device.", "ok", " ");
+                    await DisplayAlert("In-App purchases not supported on this device.", " ", "ok", " ");
+                    return;
                 }
 
                 var billing = CrossInAppBilling.Current;

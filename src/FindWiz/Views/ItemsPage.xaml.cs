@@ -173,7 +173,7 @@ namespace FindWiz.Views
             if (!CrossInAppBilling.IsSupported)
             {
                 App.In_App_Is_supported = false;
-                DisplayAlert("In-App purchases not supported on this device.", "ok", " ");
+                DisplayAlert("In-App purchases not supported on this device.", " ", "ok", " ");
                 return;
             }
 
@@ -1043,7 +1043,9 @@ namespace FindWiz.Views
 
             App.ItemsPage_Is_Currently_Running = false;
 
-            await Navigation.PushModalAsync(new NavigationPage(new Folder_Picker()));
+            Folder_Picker folder_picker = new Folder_Picker();
+            await Navigation.PushModalAsync(new NavigationPage(folder_picker));
+            if (!await folder_picker.Closed.Task) { return; } //wait for the picker to close; cancelled, the start folder stays as it was
 
             App.Start_Folder_Selected = true;
 
@@ -1116,7 +1118,7 @@ namespace FindWiz.Views
             {
                 if ((sch.Substring(sch.Length - 1, 1) == " ") && (sch.Substring(sch.Length - 2, 1) == " "))
                 {
-                    sch = sch.Substring(0, sch.Length - 2);
+                    sch = sch.Substring(0, sch.Length - 1);
                 }
             }
 
