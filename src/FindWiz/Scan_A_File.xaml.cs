@@ -1389,6 +1389,7 @@ namespace FindWiz
                 if (wrap_forward)
                 {
                     loop = false;
+                    continue;
                 }
 
 

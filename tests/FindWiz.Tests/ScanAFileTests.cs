@@ -102,6 +102,14 @@ namespace FindWiz.Tests
         }
 
         [Fact]
+        public void A_file_with_more_hits_than_the_limit_highlights_as_many_hits_as_its_heading_counts()
+        {
+            Open(string.Join(" ", Enumerable.Repeat("fox", 101)));
+            Assert.Equal("Hit 1 of 100", Text("Hit_Heading2").Trim());
+            Assert.Equal(100, Highlighted().Split(' ').Length);
+        }
+
+        [Fact]
         public void Launch_an_App_is_premium_and_then_copies_the_term_and_opens_the_file()
         {
             Open("a fox");
