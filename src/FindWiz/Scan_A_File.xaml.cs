@@ -1710,7 +1710,7 @@ namespace FindWiz
             Vertical_Slider_Canvas.Clear();
             Vertical_Slider_Canvas.SetMatrix(matrix);
 
-            SKBitmap resizedBitmap_slider2 = Vertical_Slider_bitmap.Resize(Vertical_Slider_info, SKBitmapResizeMethod.Box);
+            using SKBitmap resizedBitmap_slider2 = Vertical_Slider_bitmap.Resize(Vertical_Slider_info, SKBitmapResizeMethod.Box);
             Vertical_Slider_Canvas.DrawBitmap(resizedBitmap_slider2,
                                 Vertical_Slider_info.Width / 2 - resizedBitmap_slider2.Width / 2,
                                 Vertical_Slider_info.Height / 2 - resizedBitmap_slider2.Height / 2);
@@ -1721,6 +1721,7 @@ namespace FindWiz
             SKII2.Height = 70;
             SKII2.Width = 70;
 
+            resizedBitmap_slider?.Dispose();
             resizedBitmap_slider = Vertical_Slider_hand_bitmap.Resize(SKII2, SKFilterQuality.High);
 
             if (Slider_y < (slider_height - 70) )
@@ -1733,6 +1734,8 @@ namespace FindWiz
             }
 
             Vertical_Slider_Canvas.DrawBitmap(resizedBitmap_slider, Slider_x, y);
+            Vertical_Slider_bitmap.Dispose();
+            Vertical_Slider_hand_bitmap.Dispose();
         }
 
         protected void OnTouchEffectAction(object sender, SKTouchEventArgs args)
