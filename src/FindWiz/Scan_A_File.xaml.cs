@@ -1948,7 +1948,7 @@ namespace FindWiz
                 if (search_term_in.Substring(search_term_in.Length - 1, 1) == (" ") &&
                     search_term_in.Substring(search_term_in.Length - 2, 1) == (" "))
                 {
-                    search_term_in = search_term_in.Substring(0, search_term_in.Length - 2);
+                    search_term_in = search_term_in.Substring(0, search_term_in.Length - 1);
                 }
             }
 

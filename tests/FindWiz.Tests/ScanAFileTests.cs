@@ -165,6 +165,8 @@ namespace FindWiz.Tests
             }
 
             phone.Tap("AD_HOC_Search");
+            phone.View<Entry>("Search_Term").Text = "lazy  ";   // a doubled space is made one
+            Assert.Equal("lazy ", phone.View<Entry>("Search_Term").Text);
             Refused("lazy dog", "You can only use one term for an AD-HOC search.");
             Refused("ox", "This AD-HOC search term overlaps the positions of the Original search term in 2 locations. Please type another term.");
             Refused("\"brown fox jumps\"", "This AD-HOC search term overlaps the positions of the Original search term in 1 location. Please type another term.");
