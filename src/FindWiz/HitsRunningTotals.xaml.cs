@@ -3320,7 +3320,7 @@ textBoxContentParagraph
             for (int i = 0; i < string_in_length; i = i + 1)
             {
                 char cff = string_in[i];
-                if (cff > ' ' && cff <= '~') temp_string = temp_string + cff;  //32 and 126
+                if (cff >= ' ' && cff <= '~') temp_string = temp_string + cff;  //32 and 126
             }
 
 

@@ -42,6 +42,18 @@ namespace FindWiz.Tests
             Assert.Contains(App.Bad_Files_Info.Cast<Bad_FILES>(), f => f.Fname == locked);
         }
 
+        // A PDF whose text comes out a glyph to a line is searched with its line breaks taken out and its blanks kept.
+        [Fact]
+        public void A_phrase_is_found_in_a_pdf_written_a_glyph_to_a_line()
+        {
+            var folder = Phone.Folder("glyphs");
+            WritePdf(Path.Combine(folder, "glyphs.pdf"), "14 TL " + string.Concat(("the " + Term + " hops").Select(c => "(" + c + ") Tj T* ")));
+
+            var phone = new Phone();
+            phone.Start(folder, "Cbox9");
+            Assert.Contains(Phone.Rows(phone.Search("\"" + Term + " hops\"")), h => h.Contains("glyphs.pdf"));
+        }
+
         static void WriteXls(string path)
         {
             var book = new HSSFWorkbook();
@@ -51,10 +63,11 @@ namespace FindWiz.Tests
             book.Write(file);
         }
 
-        // One page showing the term in Helvetica, written object by object with its cross-reference table.
-        static void WritePdf(string path)
+        // One page showing the term (or the given text operators) in Helvetica, written object by object with its
+        // cross-reference table.
+        static void WritePdf(string path, string shown = "(a " + Term + " on paper) Tj")
         {
-            var content = "BT /F1 12 Tf 72 700 Td (a " + Term + " on paper) Tj ET";
+            var content = "BT /F1 12 Tf 72 700 Td " + shown + " ET";
             var objects = new[]
             {
                 "<< /Type /Catalog /Pages 2 0 R >>",
