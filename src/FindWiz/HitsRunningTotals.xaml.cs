@@ -2452,7 +2452,7 @@ namespace FindWiz
             string temp_text = "";
 
             DataSet result;
-            FileStream stream = File.Open(fileName, FileMode.Open, FileAccess.Read);
+            using FileStream stream = File.Open(fileName, FileMode.Open, FileAccess.Read);
 
                 try
                 {
@@ -2889,7 +2889,7 @@ textBoxContentParagraph
                 release_trace("extract_all_PPT_text");
             }
 
-            System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open);
+            using System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open);
 
 
             long lenght;
@@ -2898,7 +2898,7 @@ textBoxContentParagraph
             int byte_index;
             byte[] raw_data;
 
-            System.IO.BinaryReader br = new System.IO.BinaryReader(fs);
+            using System.IO.BinaryReader br = new System.IO.BinaryReader(fs);
             lenght = fs.Length;//'length of the file
 
             raw_data = br.ReadBytes((int)lenght);//'read all bytes
@@ -2975,7 +2975,7 @@ textBoxContentParagraph
             try
             {
 
-                DocumentFormat.OpenXml.Packaging.PresentationDocument ppt = DocumentFormat.OpenXml.Packaging.PresentationDocument.Open(fileName, false);
+                using DocumentFormat.OpenXml.Packaging.PresentationDocument ppt = DocumentFormat.OpenXml.Packaging.PresentationDocument.Open(fileName, false);
 
                 
                 string[] Slides;

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -18,28 +19,39 @@ namespace FindWiz.Tests
         const string Term = "quokka";
 
         [Fact]
-        public void Search_finds_text_in_xls_pdf_docx_and_pptx_and_skips_doc()
+        public void Search_finds_text_in_xls_pdf_docx_ppt_and_pptx_skips_doc_and_closes_every_file()
         {
             var folder = Phone.Folder("extraction");
             WriteXls(Path.Combine(folder, "sheet.xls"));
+            WritePpt(Path.Combine(folder, "deck.ppt"));
+            File.WriteAllText(Path.Combine(folder, "broken.xls"), "no workbook");
             WritePdf(Path.Combine(folder, "paper.pdf"));
             WriteDocx(Path.Combine(folder, "letter.docx"));
             WritePptx(Path.Combine(folder, "slides.pptx"));
             File.WriteAllText(Path.Combine(folder, "old.doc"), "an old " + Term + " document");
 
             var phone = new Phone();
-            phone.Start(folder, "Cbox3", "Cbox5", "Cbox6", "Cbox9", "Cbox13");   // doc, docx, xls, pdf, pptx
+            phone.Start(folder, "Cbox3", "Cbox5", "Cbox6", "Cbox9", "Cbox13", "Cbox14");   // doc, docx, xls, pdf, pptx, ppt
+            Phone.Paid();   // more files than the free version searches
             var locked = Path.Combine(folder, "locked.xls");
             WriteXls(locked);
+            var temp = Directory.CreateTempSubdirectory().FullName;   // the temp folder, where OpenXml keeps a copy of each file it opens
+            var tmpdir = Environment.GetEnvironmentVariable("TMPDIR");
+            Environment.SetEnvironmentVariable("TMPDIR", temp);
             HitsRunningTotals results;
             using (File.Open(locked, FileMode.Open, FileAccess.Read, FileShare.None)) results = phone.Search(Term);
+            Environment.SetEnvironmentVariable("TMPDIR", tmpdir);
 
             var hits = Phone.Rows(results);
-            foreach (var name in new[] { "sheet.xls", "paper.pdf", "letter.docx", "slides.pptx" })
+            foreach (var name in new[] { "sheet.xls", "paper.pdf", "letter.docx", "deck.ppt", "slides.pptx" })
                 Assert.Contains(hits, h => h.Contains(name) && h.Contains(Term));
             Assert.DoesNotContain(hits, h => h.Contains("old.doc"));
             Assert.Contains(App.Bad_Files_Info.Cast<Bad_FILES>(), f => f.Fname.EndsWith("old.doc"));
             Assert.Contains(App.Bad_Files_Info.Cast<Bad_FILES>(), f => f.Fname == locked);
+            Assert.Contains(App.Bad_Files_Info.Cast<Bad_FILES>(), f => f.Fname.EndsWith("broken.xls"));
+            foreach (var file in Directory.GetFiles(folder))   // none is still held open by the search
+                File.Open(file, FileMode.Open, FileAccess.Read, FileShare.None).Dispose();
+            Assert.Empty(Directory.GetFiles(temp));   // nor is a copy of one left behind
         }
 
         // A PDF whose text comes out a glyph to a line is searched with its line breaks taken out and its blanks kept.
@@ -83,6 +95,13 @@ namespace FindWiz.Tests
             offsets.ForEach(at => pdf.Append($"{at:D10} 00000 n \n"));
             pdf.Append($"trailer\n<< /Size {objects.Length + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
             File.WriteAllText(path, pdf.ToString(), Encoding.ASCII);
+        }
+
+        // A text atom (record type 0x0FA0) holding the term in UTF-16, as PowerPoint 97-2003 keeps a slide's text.
+        static void WritePpt(string path)
+        {
+            var text = Encoding.Unicode.GetBytes("a " + Term + " in a deck");
+            File.WriteAllBytes(path, new byte[] { 0, 0, 0xA0, 0x0F }.Concat(BitConverter.GetBytes(text.Length)).Concat(text).Concat(new byte[8]).ToArray());
         }
 
         static void WriteDocx(string path)
