@@ -2889,7 +2889,7 @@ textBoxContentParagraph
                 release_trace("extract_all_PPT_text");
             }
 
-            using System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open);
+            using System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 
 
             long lenght;

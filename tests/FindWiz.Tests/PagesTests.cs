@@ -63,6 +63,9 @@ namespace FindWiz.Tests
             Host.Dialogs.Single().Answer(true);
             Phone.Paid();
             phone.Opens<Cloud_Mapping_Options>("Cloud");
+            phone.Back();
+            phone.Tap("Cancel");   // the search screen waits for the picker to close
+            Assert.IsType<ItemsPage>(phone.Top);
         }
 
         [Fact]
